@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace ContributionService.Protocol {
+	/// <summary>
+	/// Request and response types for a Facebook share; result is true only when the post
+	/// completed.
+	/// </summary>
+	public abstract class ShowFacebookComposer {
+		 public class Request {
+			public string message;
+			public string url;
+		}
+		
+		public class Response {
+			public bool result;
+		}
+	}
+	
+}
