@@ -343,7 +343,7 @@ public class BsConnectionService : MonoBehaviour, IBsConnectionService {
 			break;
 		}
 
-		string reqJson = JalvoDex.JsonSerializer.Serialize<JalvoDex.Protocol.RequestPacket<Request>>(request);
+		string reqJson = JalvoDex.JsonSerializer.Serialize(request);
 		ctx.postData = Encoding.UTF8.GetBytes(reqJson);
 
 		//set stopwatch

@@ -337,8 +337,8 @@ public class CarScript : MonoBehaviour
 
             var slist = new SoundManager.SoundID[]{
                 // 3D
-                (isPlayer ? SoundManager.SoundID.SE_ENGINE_LOOP_3D : SoundManager.SoundID.SE_ENGINE_OTHER_3D),
-                (isPlayer ? SoundManager.SoundID.SE_SLIP_LOOP_3D : SoundManager.SoundID.SE_SLIP_OUT_3D),
+                (isPlayer ? SoundManager.SoundID.SE_ENGINE_1P : SoundManager.SoundID.SE_ENGINE_2P),
+                (isPlayer ? SoundManager.SoundID.SE_DRIFT_SKID_1P : SoundManager.SoundID.SE_DRIFT_SKID_2P),
                 SoundManager.SoundID.SE_NITRO_ON_3D,
                 SoundManager.SoundID.SE_NITRO_LOOP,
                 SoundManager.SoundID.SE_ROCKET_START,
@@ -649,7 +649,7 @@ public class CarScript : MonoBehaviour
             if (ultimate) {
                 SoundManager.Play(SoundManager.SoundID.SE_DRIFT_ULTIMATE);
             } else {
-                SoundManager.SoundID sid = (exellent ? SoundManager.SoundID.SE_DRIFT_NITRO_GREAT : SoundManager.SoundID.SE_DRIFT_NITRO_JUST);
+                SoundManager.SoundID sid = (exellent ? SoundManager.SoundID.SE_DRIFT_EXCELENT : SoundManager.SoundID.SE_DRIFT_GOOD);
                 SoundManager.Play(sid);
             }
         }

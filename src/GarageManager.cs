@@ -143,7 +143,7 @@ public class GarageManager : MonoBehaviour {
 		GARRIREXRacing.service.carFactory.Request(
 			this.currentCarRequest,
 			delegate(CarFactoryService.ResultContext result, AsyncRequestError err) {
-				if(err == AsyncRequestError.None) {
+				if(err == AsyncRequestError.Success) {
 				}
 				else {
 					// Setting the check time to now makes the next Update run a version check.
@@ -268,7 +268,7 @@ public class GarageManager : MonoBehaviour {
 				// The request is cleared before the error check, so a failed request can be
 				// retried.
 				this.currentWheelRequest = null;
-				if(err == AsyncRequestError.None) {
+				if(err == AsyncRequestError.Success) {
 					GARRIREXRacing.service.carFactory.SetupWheel(this.normalCar, result.wheel, null);
 					if(this.mirrorCar != null) {
 						GARRIREXRacing.service.carFactory.SetupWheel(this.mirrorCar, result.wheel, null);
@@ -566,7 +566,7 @@ public class GarageManager : MonoBehaviour {
 		GARRIREXRacing.service.garageFactory.Request(
 			new GarageFactoryService.RequestContext(),
 			delegate(GarageFactoryService.ResultContext result, AsyncRequestError err) {
-				if(err != AsyncRequestError.None) {
+				if(err != AsyncRequestError.Success) {
 					this.onError(err);
 				}
 				else {
@@ -596,7 +596,7 @@ public class GarageManager : MonoBehaviour {
 				new object(),
 				delegate(object o, AsyncRequestError err) {
 					this.isAssetBundleVersionChecking = false;
-					if(err == AsyncRequestError.None) {
+					if(err == AsyncRequestError.Success) {
 						this.nextAssetBundleVersionCheckDate = DateTime.UtcNow.AddMinutes(ASSET_BUNDLE_VERSION_CHECK_INTEVAL_MIN);
 					}
 					else {

@@ -43,7 +43,7 @@ public class HCApiCallScript : htmlControllerBase
 	private void callbackApiCallPacket(JalvoDex.Protocol.ViewApiCall.Response response, AsyncRequestError err)
 	{
 		// The send window is closed only on success; on failure handleRequestError takes over.
-		if (err == AsyncRequestError.None) {
+		if (err == AsyncRequestError.Success) {
 			this.closeSendPacket ();
 			//-------------------------------------------------------------------
 			// APIコールレスポンスの受け渡し

@@ -74,7 +74,7 @@ public class HCAssetDownloadScript : htmlControllerBase
 				                       this.abInstaller.progressNow,
 				                       this.abInstaller.progressAll);
 			} else {
-				if(this.abInstaller.lastError == AsyncRequestError.None) {
+				if(this.abInstaller.lastError == AsyncRequestError.Success) {
 					// The initial download flag is cleared only after a download that finished
 					// without error.
 					OutGamePlayerPrefs.needInitialDownload = false;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ViewJson.Json;
 using ViewJson.Schema;
 
 public class HCBattlePageScript : htmlSortControllerBase

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ViewJson.Json;
 
 public class HCBuyHistoryScript : htmlControllerBase
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using JalvoDex.Protocol;
-using GARRIREXRacing;
+using static GARRIREXRacing;
 
 /// <summary>
 /// Controller for the car dress-up screen. Each web-page event parses its arguments, optionally

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using JalvoDex.Protocol;
-using GARRIREXRacing;
+using static GARRIREXRacing;
 
 /// <summary>
 /// Controller for the grade-up screen: the player picks a base car and a material car, and the

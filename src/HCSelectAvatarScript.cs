@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using JalvoDex.Protocol;
-using JalvoDex.Protocol.AvatarsSelectAvatar;
+using static JalvoDex.Protocol.AvatarsSelectAvatar;
 
 /// <summary>
 /// Web-menu controller for choosing an avatar, optionally tied to a Facebook user id fetched from

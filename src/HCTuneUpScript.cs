@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using JalvoDex.Protocol;
-using JalvoDex.JsonSchema.Response;
+using Car = JalvoDex.JsonSchema.Response.Car;
 using ViewJson.Schema;
 using System.Linq;
 
@@ -229,7 +229,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 
 	private void callbackGetSlotPartsListPacket(UserPartsGetSlotParts.Response response, AsyncRequestError err)
 	{
-		if (err == AsyncRequestError.None)
+		if (err == AsyncRequestError.Success)
 		{
 			closeSendPacket();
 			// Storing the response is what releases waitGetSlotPartsList; it must happen on
@@ -301,7 +301,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 
 	private void callbackAttachPartsPacket(UserPartsAttachParts.Response response, AsyncRequestError err)
 	{
-		if (err == AsyncRequestError.None)
+		if (err == AsyncRequestError.Success)
 		{
 			/* next */
 			closeSendPacket();
@@ -388,7 +388,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 
 	private void callbackDetachPartsPacket(UserPartsDetachParts.Response response, AsyncRequestError err)
 	{
-		if (err == AsyncRequestError.None)
+		if (err == AsyncRequestError.Success)
 		{
 			/* next */
 			closeSendPacket();
@@ -434,7 +434,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 
 	private void callbackGetPartsActivateTicketNumPacket(UserItemsGetPartsActivateTicketNum.Response response, AsyncRequestError err)
 	{
-		if (err == AsyncRequestError.None)
+		if (err == AsyncRequestError.Success)
 		{
 			/* next */
 			closeSendPacket();
@@ -462,7 +462,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 
 	private void callbackUsePartsActivateTicketPacket(UserPartsUsePartsActivateTicket.Response response, AsyncRequestError err)
 	{
-		if (err == AsyncRequestError.None)
+		if (err == AsyncRequestError.Success)
 		{
 			/* next */
 			closeSendPacket();
@@ -498,7 +498,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 
 	private void callbackMaxTuningPartsPacket(UserPartsMaxTuningParts.Response response, AsyncRequestError err)
 	{
-		if (err == AsyncRequestError.None)
+		if (err == AsyncRequestError.Success)
 		{
 			/* next */
 			closeSendPacket();
@@ -532,7 +532,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 
 	private void callbackDetachAllPartsPacket(UserPartsAllDetachParts.Response response, AsyncRequestError err)
 	{
-		if (err == AsyncRequestError.None)
+		if (err == AsyncRequestError.Success)
 		{
 			/* next */
 			closeSendPacket();

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Globalization;
 using UnityEngine;
 
-using RaceManager;
 using PlayerData;
 using ViewJson.Schema;
 
@@ -59,7 +58,7 @@ public class HCUseItemScript : htmlControllerBase
 
     private void callbackGetItemGasolineInfoPacket(JalvoDex.Protocol.UserItemsGetGasolinesInfo.Response response, AsyncRequestError err)
     {
-        if (err == AsyncRequestError.None)
+        if (err == AsyncRequestError.Success)
         {
             // The send state is closed only on success; on error it is left to handleRequestError.
             closeSendPacket();
@@ -135,7 +134,7 @@ public class HCUseItemScript : htmlControllerBase
 
     private void callbackUseGasolineTank(JalvoDex.Protocol.UserItemsUseGasoline.Response response, AsyncRequestError err)
     {
-        if (err == AsyncRequestError.None)
+        if (err == AsyncRequestError.Success)
         {
             closeSendPacket();
 
@@ -165,7 +164,7 @@ public class HCUseItemScript : htmlControllerBase
 
     private void callbackUseGasolineTankHalfPacket(JalvoDex.Protocol.UserItemsUseGasolineHalf.Response response, AsyncRequestError err)
     {
-        if (err == AsyncRequestError.None)
+        if (err == AsyncRequestError.Success)
         {
             closeSendPacket();
 
@@ -245,7 +244,7 @@ public class HCUseItemScript : htmlControllerBase
         // an error page follows.
         GARRIREXRacing.service.contributionService.ShowTweetComposer(request, (ContributionService.Protocol.ShowTweetComposer.Response response, AsyncRequestError err) =>
             {
-                if (err == AsyncRequestError.None)
+                if (err == AsyncRequestError.Success)
                     responsePostMessage(response.result, SNSType.twitter);
             }
         );
@@ -259,7 +258,7 @@ public class HCUseItemScript : htmlControllerBase
 
         GARRIREXRacing.service.contributionService.ShowFacebookComposer(request, (ContributionService.Protocol.ShowFacebookComposer.Response response, AsyncRequestError err) =>
             {
-                if (err == AsyncRequestError.None)
+                if (err == AsyncRequestError.Success)
                     responsePostMessage(response.result, SNSType.facebook);
             }
         );
@@ -311,7 +310,7 @@ public class HCUseItemScript : htmlControllerBase
 
     private void callbackSNSContribution(JalvoDex.Protocol.UserItemsSnsContribution.Response response, AsyncRequestError err)
     {
-        if (err == AsyncRequestError.None)
+        if (err == AsyncRequestError.Success)
         {
             closeSendPacket();
 

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using ViewJson.Json;
 
-using ErrorDialogService = UIManagerScript.ErrorDialogService;
 
 /// <summary>
 /// Registration flow: check nickname, register, poll verify, save credentials, then log in.
@@ -177,7 +175,7 @@ public class HCUserRegistScript : htmlControllerBase
 	{
 		if (err == AsyncRequestError.OK)
 		{
-			if (response.status == JalvoDex.Protocol.UsersVerify.EnumUsersVerifyStatus.OK)
+			if (response.status == JalvoDex.Protocol.UsersVerify.Response.Status.Success)
 			{
 				// The send packet stays open while polling and is closed only once verify succeeds
 				// or fails.

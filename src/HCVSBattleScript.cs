@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using RaceManager;
 using ViewJson.Schema;
 
 
@@ -84,7 +83,7 @@ public class HCVSBattleScript : htmlBattleControllerBase
 
     private void callbackVsBattleSelectPacket(JalvoDex.Protocol.VsBattleSelect.Response response, AsyncRequestError err)
     {
-        if (err == AsyncRequestError.None)
+        if (err == AsyncRequestError.Success)
         {
             closeSendPacket();
 
@@ -119,7 +118,7 @@ public class HCVSBattleScript : htmlBattleControllerBase
 
     private void callbackVsBattleReadyPacket(JalvoDex.Protocol.VsBattleReady.Response response, AsyncRequestError err)
     {
-        if (err == AsyncRequestError.None)
+        if (err == AsyncRequestError.Success)
         {
             closeSendPacket();
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using PlayerData;
-using RaceManager;
 
 
 /// <summary>
@@ -84,7 +83,7 @@ public class HCWeekMissionScript : htmlBattleControllerBase
 
     private void callbackWeekMissionReadyPacket(JalvoDex.Protocol.WeekMissionReady.Response response, AsyncRequestError err)
     {
-        if (err == AsyncRequestError.None)
+        if (err == AsyncRequestError.Success)
         {
             closeSendPacket();
 

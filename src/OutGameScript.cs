@@ -25,9 +25,9 @@ public class OutGameScript : MonoBehaviour
 		if( GARRIREXRacing.instance.inMaintenance ) {
 			webController.startScene = WebController.Scene.Maintenance;
 		} else {
-			// A pending race result sends the web view to Login rather than OutGame; maintenance
+			// A pending race result sends the web view to Result rather than Title; maintenance
 			// takes priority over both.
-			webController.startScene = (GARRIREXRacing.instance.raceResultParameter == null) ? WebController.Scene.OutGame : WebController.Scene.Login;
+			webController.startScene = (GARRIREXRacing.instance.raceResultParameter == null) ? WebController.Scene.Title : WebController.Scene.Result;
 		}
 		
 		if( ! webController.IsInitCompleted() ) {

@@ -232,9 +232,9 @@ public class PendingTransactionProcessService : MonoBehaviour {
 			if (err == AsyncRequestError.Success)
 			{
 				currentVerifyBuyGoldResponse = result;
-				// A database-retry result waits about one second and then sends the same verify
+				// A Process result waits about one second and then sends the same verify
 				// request again. The retries have no upper limit.
-				if (result.result == ShopsVerifyBuyGold.Response.Result.DatabaseTransactionRetry)
+				if (result.result == ShopsVerifyBuyGold.Response.Result.Process)
 				{
 					buyGoldRtryWaitRemain = 1f;
 					stateUpdate = StateVerifyBuyGoldRtryWait;
@@ -299,7 +299,7 @@ public class PendingTransactionProcessService : MonoBehaviour {
 			                                            {
 				if (err == AsyncRequestError.Success)
 				{
-					if (result.result == ShopsAfterVerifyBuyGold.Response.Result.DatabaseTransactionRetry)
+					if (result.result == ShopsAfterVerifyBuyGold.Response.Result.Process)
 					{
 						buyGoldRtryWaitRemain = 1.0f;
 						stateUpdate = StateVerifyAfterBuyGoldRtryWait;

@@ -134,6 +134,7 @@ public class RaceControllerRunningScript : RaceControllerComponent
 			// gives 0.5.
 			float carRaceRate = (nowPosRate - startPosRate) / (goalPosRate - startPosRate);
 			db.RaceUI.updateCarPosition(carRaceRate);	
+			if (playerCarRaceInfo.isGoal) ChangeNext<RaceControllerGoalScript>();
 
 		}
 		// With no player info the distance is float.MaxValue, so the music keeps playing.

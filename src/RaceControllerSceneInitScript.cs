@@ -113,7 +113,7 @@ public class RaceControllerSceneInitScript : RaceControllerComponent
 					startRate -= carScript.noseOffset / path.centerSpline.Length;
 				}
 				startRate = Mathf.Clamp(startRate, 0f, 1f);
-				raceCarInfo.InitInformation(startRate, carScript.CalcNoseOffset(startRate));
+				raceCarInfo.InitInformation(startRate, carScript.CalcNoseOffset(startRate, 0f, 0f));
 			}
 			// Without RaceCarInformation the car is placed at the very start of the path.
 			SetInitPathTransform(obj, pathName, startRate);

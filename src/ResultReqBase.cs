@@ -59,7 +59,7 @@ public abstract class ResultReqBase : htmlControllerBase
         // ChallengeBattle対応　送信中のみレスポンスチェック
         if (isOpenSendPacket())
         {
-            if (err == AsyncRequestError.None)
+            if (err == AsyncRequestError.Success)
             {
                 closeSendPacket();
                 ResponseResult = response;
@@ -92,7 +92,7 @@ public abstract class ResultReqBase : htmlControllerBase
     /// </summary>
     protected void callbackRestartCommon(int status, GARRIREXRacing.NextRaceParameter nextRaceParameter, AsyncRequestError err)
 	{
-		if (err == AsyncRequestError.None)
+		if (err == AsyncRequestError.Success)
 		{
 			closeSendPacket();
 

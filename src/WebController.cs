@@ -337,7 +337,7 @@ public class WebController : MonoBehaviour
 
 	//------------------------------
 	// WebViewの致命的なエラー
-	public void WebViewFatalError(WebViewErrorCode err, bool title)
+	public void WebViewFatalError(WebViewErrorCode err, bool title = true)
 	{
 		// None shows no dialog; otherwise the player goes back to the title only when title is
 		// true.

@@ -1,5 +1,3 @@
-using PlayerData;
-using RaceManager;
 
 /// <summary>
 /// Shared start and cancel steps for controllers whose ready response decides whether a race

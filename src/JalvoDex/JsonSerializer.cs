@@ -7,7 +7,7 @@ namespace JalvoDex {
 	public static class JsonSerializer {
 		public static string Serialize(object o) {
 			// Compact output, with no indentation, for every serialised message.
-			return JsonHelper.Serialize(o, prettyJson: false);
+			return JsonHelper.Serialize(o, prettyPrint: false);
 		}
 		public static T Deserialize<T>(string json) {
 			return JsonHelper.Deserialize<T>(json);

@@ -4,11 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ViewJson;
 using ViewJson.Schema;
-using JalvoDex.JsonSchema.Response;
-using JalvoDex.Network;
 using JalvoDex.Protocol;
-using JalvoDex.Protocol.Variables;
-using JalvoDex.Protocol.ParameterObject;
 
 namespace ViewJson
 {

@@ -217,7 +217,7 @@ namespace ViewJson
 		}
 
 		/// <summary>
-		/// Category None returns every part, including ones whose raw is null; any other category
+		/// Category All returns every part, including ones whose raw is null; any other category
 		/// casts raw.type to the category enum and compares.
 		/// </summary>
 		protected Parts[] GetPartsArray(PlayerDataScript.PartsPowerUpCategory category)
@@ -225,7 +225,7 @@ namespace ViewJson
 			List<Parts> list = new List<Parts>();
 			if (this.partsArray != null)
 			{
-				if (category == PlayerDataScript.PartsPowerUpCategory.None)
+				if (category == PlayerDataScript.PartsPowerUpCategory.All)
 				{
 					list.AddRange(this.partsArray);
 				}

@@ -25,6 +25,7 @@ namespace UnityEngine
             return ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
+        public static implicit operator bool(Object exists) => !IsNull(exists);
 
         public override bool Equals(object other)
         {

@@ -200,7 +200,8 @@ namespace UnityEngine
 
     // Stand-in format: a zip archive, one entry per asset. Text entries load as TextAsset, images as
     // Texture2D, anything else as a blank GameObject template; a GameObject entry holding JSON
-    // {"tag":..,"children":[{"name":..,"tag":..,"children":[..]}]} gets that hierarchy.
+    // {"tag":..,"children":[{"name":..,"tag":..,"children":[..]}]} gets that hierarchy; a node may
+    // also name its "components" (type names, as the prefab carries them) and its "position" [x,y,z].
     public sealed class AssetBundle : Object
     {
         static readonly string[] textExt = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm" };
@@ -300,6 +301,21 @@ namespace UnityEngine
         static void Apply(GameObject go, JsonElement e)
         {
             if (e.TryGetProperty("tag", out var tag) && tag.ValueKind == JsonValueKind.String) go.tag = tag.GetString();
+            if (e.TryGetProperty("position", out var pos) && pos.ValueKind == JsonValueKind.Array && pos.GetArrayLength() == 3)
+                go.tr.lpos = new Vector3(pos[0].GetSingle(), pos[1].GetSingle(), pos[2].GetSingle());
+            if (e.TryGetProperty("components", out var comps) && comps.ValueKind == JsonValueKind.Array)
+                foreach (var c in comps.EnumerateArray())
+                {
+                    var type = c.ValueKind == JsonValueKind.String ? EngineCore.FindComponentType(c.GetString()) : null;
+                    if (type == null || type.IsAbstract || typeof(Transform).IsAssignableFrom(type))
+                    {
+                        EngineCore.LogWarning("bundle: no component type named '" + c + "'");
+                        continue;
+                    }
+                    var comp = (Component)Activator.CreateInstance(type, true);
+                    comp.go = go;
+                    go.components.Add(comp);
+                }
             if (!e.TryGetProperty("children", out var children) || children.ValueKind != JsonValueKind.Array) return;
             foreach (var c in children.EnumerateArray())
             {

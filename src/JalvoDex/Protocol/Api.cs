@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GARRIREXRacing;
+using static GARRIREXRacing;
 using JalvoDex.JsonSchema.Response;
 using JsonFx.Json;
 using P31RestKit;

@@ -1,7 +1,7 @@
 using JalvoDex.JsonSchema.Request;
 using JalvoDex.JsonSchema.Response;
 using JalvoDex.Model.Entity;
-using GARRIREXRacing;
+using static GARRIREXRacing;
 using System;
 using System.Collections.Generic;
 

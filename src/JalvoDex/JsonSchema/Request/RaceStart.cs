@@ -1,5 +1,5 @@
 using System;
-using GARRIREXRacing;
+using static GARRIREXRacing;
 
 namespace JalvoDex.JsonSchema.Request
 {

@@ -1,0 +1,6 @@
+/// <summary>
+/// Account transfer; it sits on the tutorial section's object.
+/// </summary>
+public class HCTransferScript : htmlControllerBase
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Tutorial section: the phase that the tutorial starts from.
+/// </summary>
+public class HCTutorialScript : htmlControllerBase
+{
+	public int startPhase;
+}

@@ -1,0 +1,94 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// ステージファクトリサービス。
+/// Builds a stage from its bundle ("Stage{id}.unity3d"): every GameObject in it is instantiated
+/// under its own name, and every text asset in it is MonoBehaviourJsonSerializer JSON that puts the
+/// stage scripts (StageScript, PathScript, ...) on the objects of the same names.
+/// </summary>
+[RequireComponent(typeof(AssetBundleLoadService))]
+public class StageFactoryService : MonoBehaviour, IAsyncRequest<StageFactoryService.RequestContext, StageFactoryService.ResultContext>
+{
+	public class RequestContext
+	{
+		/// ステージ番号
+		public int id;
+	}
+
+	public class ResultContext
+	{
+		public GameObject[] stageObjects;
+	}
+
+	protected class WorkContext
+	{
+		public RequestContext request;
+		public AssetBundleLoadService.RequestContext assetBundleRequest;
+	}
+
+	private List<WorkContext> requestList = new List<WorkContext>();
+
+	public void Request(RequestContext req, AsyncCallback<ResultContext> callback)
+	{
+		var result = new ResultContext();
+		var work = new WorkContext();
+		work.request = req;
+		work.assetBundleRequest = new AssetBundleLoadService.RequestContext();
+		var err = CarFactoryService.MakeLoadRequest(gameObject, MakeFileName(req.id), work.assetBundleRequest);
+		if (err != AsyncRequestError.Success) {
+			if (callback != null) {
+				callback(result, err);
+			}
+			return;
+		}
+
+		requestList.Add(work);
+		GetComponent<AssetBundleLoadService>().Request(work.assetBundleRequest, (ret, loadErr) => {
+			// キャンセル済み
+			if (!requestList.Remove(work)) {
+				return;
+			}
+			if (loadErr == AsyncRequestError.Success) {
+				result.stageObjects = InstantiateAll(ret.assetBundle);
+			}
+			if (callback != null) {
+				callback(result, loadErr);
+			}
+		});
+	}
+
+	/// Always true; a cancelled request never calls back.
+	public bool Cancel(RequestContext req)
+	{
+		WorkContext workToCancel = requestList.Find(w => w.request == req);
+		if (workToCancel != null) {
+			GetComponent<AssetBundleLoadService>().Cancel(workToCancel.assetBundleRequest);
+			requestList.Remove(workToCancel);
+		}
+		return true;
+	}
+
+	private GameObject[] InstantiateAll(AssetBundle bundle)
+	{
+		var stages = new List<GameObject>();
+		foreach (var prefab in bundle.LoadAll(typeof(GameObject))) {
+			var stage = (GameObject)Instantiate(prefab);
+			// StageScriptはモデルを名前で探す
+			stage.name = prefab.name;
+			stages.Add(stage);
+		}
+		foreach (var asset in bundle.LoadAll(typeof(TextAsset))) {
+			foreach (var stage in stages) {
+				MonoBehaviourJsonSerializer.Deserialize(stage, ((TextAsset)asset).text);
+			}
+		}
+		return stages.ToArray();
+	}
+
+	/// アセットバンドルのファイル名
+	public static string MakeFileName(int stageId)
+	{
+		return "Stage" + stageId + ".unity3d";
+	}
+}

@@ -1,0 +1,103 @@
+// The start program plays the engine's and the device's part. This file stands in for the Race
+// scene file (notes/race.md (a) A.0, (g)): the race phases on one object, the race database and
+// HUD with its goal panel, and the sound manager with its sources; and for the race HUD's touch
+// screen on the console ("accel on|off", "drift on|off", "nitro", "skip").
+using System;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+public static partial class PlayerScenes
+{
+	public static void Race()
+	{
+		var dbObject = new GameObject("RaceDatabase");
+		var db = dbObject.AddComponent<RaceDatabase>();
+		var ui = new GameObject("RaceUI").AddComponent<RaceUIScript>();
+		db.RaceUI = ui;
+		ui.goalPanel = GoalPanel(ui.gameObject);
+		SoundManagerObject();
+		new GameObject("RaceClock").AddComponent<RaceClock>();
+
+		// The phases: only the first starts enabled; each hands over with ChangeNext.
+		var controller = new GameObject("RaceController");
+		controller.SetActive(false);
+		controller.AddComponent<RaceControllerSceneInitScript>();
+		controller.AddComponent<RaceControllerReadyScript>().enabled = false;
+		controller.AddComponent<RaceControllerRunningScript>().enabled = false;
+		controller.AddComponent<RaceControllerGoalScript>().enabled = false;
+		controller.SetActive(true);
+	}
+
+	static UIGoalPanelScript GoalPanel(GameObject parent)
+	{
+		var panel = Child(parent, "GoalPanel");
+		panel.SetActive(false);
+		var sprite = Child(panel, "Sprite");
+		sprite.AddComponent<UISprite>();
+		var goal = panel.AddComponent<UIGoalPanelScript>();
+		Wire(goal, "objectSprite", sprite);
+		Wire(goal, "tweenController", panel.AddComponent<UITweenerControlScript>());
+		Wire(goal, "spriteNames", Enum.GetNames(typeof(RaceUIScript.Goal)));
+		panel.SetActive(true);
+		return goal;
+	}
+
+	// SoundManager: "sources" with a clip per 2D sound, and the 3D templates the cars copy.
+	static void SoundManagerObject()
+	{
+		var root = new GameObject("SoundManager");
+		root.SetActive(false);
+		var sources = Child(root, "sources");
+		int n = 1;
+		foreach (var name in new[] { "SE{0:00}_SIGNAl_COUNTDOWN", "SE{0:00}_SIGNAL_START", "SE{0:00}_SLOW_MODE", "SE{0:00}_DRIFT_GOOD",
+			"SE{0:00}_DRIFT_EXCELENT", "SE{0:00}_DRIFT_ULTIMATE", "SE{0:00}_COUNT_UP_LOOP", "SE{0:00}_GOAL_PASS", "SE{0:00}_NEXT",
+			"JNG{0:00}_GOAL_WIN", "JNG{0:00}_GOAL_LOSE", "JNG{0:00}_LEVELUP" })
+			sources.AddComponent<AudioSource>().clip = new AudioClip { name = string.Format(name, n++) };
+		foreach (var name in new[] { "SE_ENGINE_1P", "SE_ENGINE_2P", "SE_ROCKET_START", "SE_DRIFT_SKID_1P", "SE_DRIFT_SKID_2P",
+			"SE_NITRO_LOOP", "SE_NITRO_ON_3D" })
+			Child(root, name).AddComponent<AudioSource>().clip = new AudioClip { name = name };
+		root.AddComponent<SoundManager>();
+		root.SetActive(true);
+	}
+
+	static bool raceRealTime;
+
+	// The device's touch screen on the race HUD. Null for other lines; "" once done; else what the
+	// line waits for (its button shown and enabled).
+	public static string RaceLine(string line)
+	{
+		var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0 || parts.Length > 2 || !Enum.TryParse(parts[0], true, out RaceUIScript.Button button) || int.TryParse(parts[0], out _))
+			return null;
+		bool tap = button == RaceUIScript.Button.Skip || button == RaceUIScript.Button.Nitro;
+		if (tap ? parts.Length != 1 : parts.Length != 2 || (parts[1] != "on" && parts[1] != "off")) return null;
+		raceRealTime = true;
+		var ui = RaceDatabase.instance != null ? RaceDatabase.instance.RaceUI : null;
+		if (ui == null) return "no race is shown";
+		if (!tap && parts[1] == "off")
+		{
+			ui.Release(button);
+			return "";
+		}
+		if (!ui.isDisplayButton(button)) return "the " + button + " button is not shown";
+		if (tap) ui.Tap(button);
+		else ui.Press(button);
+		if (!ui.isOnButton(button)) return "the " + button + " button is not enabled";
+		return "";
+	}
+
+	// While someone plays on the console, a race frame takes its real 1/60 s.
+	class RaceClock : MonoBehaviour
+	{
+		readonly Stopwatch clock = Stopwatch.StartNew();
+
+		void Update()
+		{
+			if (!raceRealTime) return;
+			int wait = (int)(1000.0 / 60 - clock.Elapsed.TotalMilliseconds);
+			if (wait > 0) Thread.Sleep(wait);
+			clock.Restart();
+		}
+	}
+}
