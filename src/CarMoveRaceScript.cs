@@ -59,11 +59,6 @@ public class CarMoveRaceScript : MonoBehaviour
 		ai.ChangeState(RaceAiState.Ready);
 	}
 
-	public ICarMoveAI carMoveAi
-	{
-		get { return ai; }
-	}
-
 	void Update()
 	{
 		if (RaceDatabase.instance == null || raceCarInfo == null || raceCarInfo.path == null)

@@ -400,10 +400,10 @@ public class GarageManager : MonoBehaviour {
 
 		if(this.normalCar == null) {
 			if(this.carLoadingChangeRequest != null) {
-				this.carLoadingChangeRequest.carType = currentCarParameter.carType;
+				this.carLoadingChangeRequest.carType = carType;
 				this.carLoadingChangeRequest.colorIndex   = colorIndex;
-				this.carLoadingChangeRequest.aeroIndex    = wingAeroIndex;
-				this.carLoadingChangeRequest.wingIndex    = wingAeroIndex;
+				this.carLoadingChangeRequest.aeroIndex    = currentCarParameter.aeroIndex;
+				this.carLoadingChangeRequest.wingIndex    = currentCarParameter.wingIndex;
 				this.carLoadingChangeRequest.removeSticker = removeSticker;
 			}
 			else {

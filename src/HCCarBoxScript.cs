@@ -176,7 +176,7 @@ public class HCCarBoxScript : htmlSortControllerBase
         var request = new JalvoDex.Protocol.UserCarsSwapCars.Request();
         request.carBoxCarIds = carbox_cars;
         request.garageCarIds = garage_cars;
-        sendSwapCarBox(request);
+        openSendPacket(request, sendSwapCarBox);
     }
 
     //サーバーに車交換情報送信

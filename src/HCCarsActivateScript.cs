@@ -3,14 +3,12 @@ using UnityEngine;
 using ViewJson.Schema;
 
 /// <summary>
-/// Parts activation of the owned cars: while enabled, the remaining time of each car on the
-/// page is sent once a second, and a car whose parts finished activating opens the finished
-/// window while enableWindow is set (otherwise it waits in WaitingCarsService).
+/// Parts activation of the owned cars: while enabled, each frame sends the remaining time of a car on
+/// the page when it changed, and a car whose parts finished activating opens the result window while
+/// enableWindow is set (otherwise it waits in WaitingCarsService).
 /// </summary>
 public class HCCarsActivateScript : htmlControllerBase
 {
-	private const float updateIntervalSec = 1.0f;
-
 	[SerializeField]
 	private bool _enableWindow = true;
 	public bool enableWindow
@@ -21,7 +19,6 @@ public class HCCarsActivateScript : htmlControllerBase
 
 	// have_id -> 最後に送った残り秒数
 	private Dictionary<int, int> listedCars = new Dictionary<int, int>();
-	private float nextUpdateTime;
 
 	// ページに表示中の車を設定する
 	public void SetListedCars(PlayerCars cars)
@@ -39,17 +36,14 @@ public class HCCarsActivateScript : htmlControllerBase
 		if (this.enableWindow && GARRIREXRacing.service.waitingCars.TryGetNotifyHaveID(out haveId))
 		{
 			GARRIREXRacing.service.waitingCars.RemoveNotified();
-			webController.callJavaScript("System.openPartsActivatedWindow(" + haveId + ");");
+			webController.callJavaScript("System.openCarPartsResultWindow(" + haveId + ");");
 		}
 
-		if (Time.time < this.nextUpdateTime || this.listedCars.Count == 0)
+		if (this.listedCars.Count == 0)
 		{
 			return;
 		}
-		this.nextUpdateTime = Time.time + updateIntervalSec;
-
-		CarPartsActivateTime[] times = ViewJson.Converter.GetCarPartsActivateTimes(GARRIREXRacing.instance.playerData);
-		foreach (CarPartsActivateTime time in times)
+		foreach (CarPartsActivateTime time in ViewJson.Converter.GetCarPartsActivateTimes(GARRIREXRacing.instance.playerData))
 		{
 			int last;
 			if (this.listedCars.TryGetValue(time.haveId, out last) && last != time.allActivateTime)

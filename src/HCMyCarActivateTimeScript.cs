@@ -1,23 +1,21 @@
 using System.Collections.Generic;
-using UnityEngine;
+using ViewJson.Schema;
 
 /// <summary>
-/// The activation timer of each parts slot of the player's car: HCTuneUpScript sets a slot's
-/// remaining seconds, and while enabled the count-down is sent to the page once a second.
+/// The activation timer of each parts slot of the player's car: HCTuneUpScript hands over the slots
+/// that the page shows with their remaining seconds, and while enabled each frame sends a slot whose
+/// remaining seconds changed, until it reaches 0.
 /// </summary>
 public class HCMyCarActivateTimeScript : htmlControllerBase
 {
-	private const float updateIntervalSec = 1.0f;
-
 	private class Slot
 	{
 		public JalvoDex.Protocol.CarSlotType type;
-		public float endTime;
-		public int lastSent = -1;
+		public int activateTime;
 	}
 
+	// スロット位置ごとの最後に送った残り秒数
 	private List<Slot> slots = new List<Slot>();
-	private float nextUpdateTime;
 
 	public void updatePartsSlot(JalvoDex.Protocol.CarSlotType type, int slotIndex, int activateTimeSec)
 	{
@@ -25,29 +23,26 @@ public class HCMyCarActivateTimeScript : htmlControllerBase
 		{
 			this.slots.Add(new Slot());
 		}
-		Slot slot = this.slots[slotIndex];
-		slot.type = type;
-		slot.endTime = Time.time + activateTimeSec;
-		slot.lastSent = activateTimeSec;
+		this.slots[slotIndex].type = type;
+		this.slots[slotIndex].activateTime = activateTimeSec;
 	}
 
 	private void Update()
 	{
-		if (Time.time < this.nextUpdateTime)
+		MyCarPartsActivateTimes times = ViewJson.Converter.GetMyCarPartsActivateTimes(GARRIREXRacing.instance.playerData);
+		if (times == null)
 		{
 			return;
 		}
-		this.nextUpdateTime = Time.time + updateIntervalSec;
-
-		for (int i = 0; i < this.slots.Count; i++)
+		for (int i = 0; i < this.slots.Count && i < times.partsSlot.Length; i++)
 		{
 			Slot slot = this.slots[i];
-			int remain = Mathf.Max(0, Mathf.CeilToInt(slot.endTime - Time.time));
+			int time = times.partsSlot[i].activateTime;
 			// 残りがある間と0になった時だけ送る
-			if (slot.lastSent > 0 && remain != slot.lastSent)
+			if (slot.activateTime > 0 && time != slot.activateTime)
 			{
-				slot.lastSent = remain;
-				webController.callJavaScript("System.updatePartsSlotActivateTime(\"" + slot.type + "\"," + i + "," + remain + ");");
+				slot.activateTime = time;
+				webController.callJavaScript("System.updatePartsSlot(\"" + slot.type + "\"," + i + "," + time + ");");
 			}
 		}
 	}

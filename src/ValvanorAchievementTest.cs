@@ -58,7 +58,7 @@ public class ValvanorAchievementTest : MonoBehaviour {
 				GARRIREXRacing.service.achievementService.Authenticate(
 				 request
 				,(AchievementService.Protocol.Authenticate.Response response,AsyncRequestError err) => {
-					if (err == AsyncRequestError.NoError) {
+					if (err == AsyncRequestError.NoError && response.result) {
 						parent.stateDelegate = new StateAuthenticated();
 					}
 				});

@@ -66,7 +66,7 @@ public class ValvanorInGameStoreTest : MonoBehaviour
 			// until then OnGUI draws nothing.
 			GARRIREXRacing.service.inGameStore.GetPendingTransactions(request, (InGameStore.Protocol.GetPendingTransactions.Response response, AsyncRequestError err)=>
 			{
-				if(err == AsyncRequestError.None)
+				if(err == AsyncRequestError.Success)
 				{
 					res = response;
 				}else{
@@ -117,7 +117,7 @@ public class ValvanorInGameStoreTest : MonoBehaviour
 			var request = new InGameStore.Protocol.CanMakePayments.Request ();
 			GARRIREXRacing.service.inGameStore.CanMakePayments(request, (InGameStore.Protocol.CanMakePayments.Response response, AsyncRequestError err)=>
 			{
-				if(err == AsyncRequestError.None)
+				if(err == AsyncRequestError.Success)
 				{
 					res = response;
 				}
@@ -161,7 +161,7 @@ public class ValvanorInGameStoreTest : MonoBehaviour
 			request.productId = productIdArray;
 			GARRIREXRacing.service.inGameStore.RequestProductData(request, (InGameStore.Protocol.RequestProductData.Response response, AsyncRequestError err)=>
 			{
-				if(err == AsyncRequestError.None)
+				if(err == AsyncRequestError.Success)
 				{
 					res = response;
 				}
@@ -218,7 +218,7 @@ public class ValvanorInGameStoreTest : MonoBehaviour
 			request.quantity = 1;
 			GARRIREXRacing.service.inGameStore.PurchaseProduct(request, (InGameStore.Protocol.PurchaseProduct.Response response, AsyncRequestError err)=>
 			{
-				if(err == AsyncRequestError.None)
+				if(err == AsyncRequestError.Success)
 				{
 					res = response;
 				}
@@ -236,7 +236,7 @@ public class ValvanorInGameStoreTest : MonoBehaviour
 				GUILayout.Label ("購入処理中");
 			}else{
 				// 処理完了
-				if(res.status == InAppPurchaseStatus.Cancelled)
+				if(res.status == PurchaseProduct.Response.Status.Cancel)
 				{
 					GUILayout.Label ("Cancel");
 					if(GUILayout.Button ("Next", buttonOptions))
@@ -279,7 +279,7 @@ public class ValvanorInGameStoreTest : MonoBehaviour
 			request.transactionIdentifier = transactionIdentifier;
 			GARRIREXRacing.service.inGameStore.FinishPendingTransaction(request,  (InGameStore.Protocol.FinishPendingTransaction.Response response, AsyncRequestError err)=>
 			{
-				if(err == AsyncRequestError.None)
+				if(err == AsyncRequestError.Success)
 				{
 					res = response;
 				}

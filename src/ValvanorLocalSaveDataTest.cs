@@ -34,7 +34,7 @@ public class ValvanorLocalSaveDataTest : ValvanorTestCase
 			                                        		{
 				// A missing file is fine on the first delete, since a clean run has nothing to
 				// remove yet.
-				if(err != AsyncRequestError.None && err != AsyncRequestError.LocalSaveDataServiceDeleteFileNotFound)
+				if(err != AsyncRequestError.Success && err != AsyncRequestError.LocalSaveDataServiceDeleteFileNotFound)
 				{
 					Fail ();
 				}else{
@@ -48,7 +48,7 @@ public class ValvanorLocalSaveDataTest : ValvanorTestCase
 			state = State.Wait;
 			GARRIREXRacing.service.localSaveData.Request(new LocalSaveDataService.RequestContext (LocalSaveDataService.RequestType.Load), (LocalSaveDataService.ResultContext c, AsyncRequestError err) =>
 			                                        		{
-				if(err != AsyncRequestError.None)
+				if(err != AsyncRequestError.Success)
 				{
 					Fail ();
 				}else{
@@ -64,7 +64,7 @@ public class ValvanorLocalSaveDataTest : ValvanorTestCase
 			GARRIREXRacing.service.localSaveData.data.isInitialBoot = false;
 			GARRIREXRacing.service.localSaveData.Request(new LocalSaveDataService.RequestContext (LocalSaveDataService.RequestType.Save), (LocalSaveDataService.ResultContext c, AsyncRequestError err) =>
 			                                        		{
-				if(err != AsyncRequestError.None)
+				if(err != AsyncRequestError.Success)
 				{
 					Fail ();
 				}else{
@@ -76,7 +76,7 @@ public class ValvanorLocalSaveDataTest : ValvanorTestCase
 			state = State.Wait;
 			GARRIREXRacing.service.localSaveData.Request(new LocalSaveDataService.RequestContext (LocalSaveDataService.RequestType.Load), (LocalSaveDataService.ResultContext c, AsyncRequestError err) =>
 			                                        		{
-				if(err != AsyncRequestError.None)
+				if(err != AsyncRequestError.Success)
 				{
 					Fail ();
 				}else{
@@ -93,7 +93,7 @@ public class ValvanorLocalSaveDataTest : ValvanorTestCase
 			state = State.Wait;
 			GARRIREXRacing.service.localSaveData.Request(new LocalSaveDataService.RequestContext (LocalSaveDataService.RequestType.Delete), (LocalSaveDataService.ResultContext c, AsyncRequestError err) =>
 			                                        		{
-				if(err != AsyncRequestError.None){
+				if(err != AsyncRequestError.Success){
 					Fail ();
 					state = State.Wait;
 				}else{

@@ -46,7 +46,7 @@ public class ValvanorNetiveLibTest : MonoBehaviour
 		if(openFlg)
 		{
 			// The last argument names the method the native side calls back on this object.
-			NativeLib.showAlertDialog ("title", "message", "CANCEL", "OK", gameObject.name, "closeDialog");
+			NativeLib.showAlertDialog ("title", "message", "CANCEL", "OK", gameObject.name, "CloseDialog");
 			openFlg = false;
 		}
 		if(closeFlg)

@@ -1,82 +1,12 @@
-using System;
-using System.Collections.Generic;
+// The start as the Player runs it: title, its error and retry, maintenance, registration.
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
-using System.Text.Json;
-using System.Threading;
-using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-// The start as the Player runs it: its scenes, from Boot, against the stand-in server on loopback,
-// with the Player's device answering the native dialogs.
 [Collection("EngineHost")]
-public class StartTests : IDisposable
+public class StartTests : PlayerSession
 {
-	readonly GameServer server = new GameServer();
-	readonly Device device = new Device { Output = null };
-	readonly string data = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-	readonly Action<string> webOutput = WebViewObject.Output;
-
-	public StartTests()
-	{
-		server.Start();
-		WebViewObject.Output = null;
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		EngineHost.AndroidStaticCall = null;
-		WebViewObject.Output = webOutput;
-		server.Dispose();
-		try { Directory.Delete(data, true); } catch (IOException) { }
-	}
-
-	// A fresh start of the program on the same data folder (statics as in a new process).
-	void Start()
-	{
-		EngineHost.Reset();
-		typeof(TitleLogoScript).GetField("firstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-		typeof(WebController).GetField("isInitCompleted", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		WebViewObject.History.Clear();
-		PlayerMain.UseServer(server.BaseUrl);
-		EngineHost.SetDataFolder(data);
-		device.Install();
-		PlayerScenes.RegisterAll();
-		Application.LoadLevel("Boot");
-	}
-
-	static bool RunUntil(Func<bool> done) =>
-		EngineHost.RunUntil(() =>
-		{
-			if (done()) return true;
-			Thread.Sleep(1);
-			return false;
-		}, 10000);
-
-	static bool Printed(string line) => WebViewObject.History.Contains(line);
-
-	static string TitlePage => "web> load " + GARRIREXRacingServerPath.webView + "title.html";
-
-	static string ErrorText(int code) =>
-		JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Text", "error-en.txt")))[(900000000 + code).ToString()];
-
-	static void Page(string eventID, string args = "{}") =>
-		WebViewObject.Current.CallFromJS("{\"eventID\":\"" + eventID + "\",\"args\":" + args + "}");
-
-	static string Nickname(string name) => "{\"nickname\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes(name)) + "\"}";
-
-	string AnswerDialog()
-	{
-		Assert.True(RunUntil(() => device.Dialogs.Count > 0));
-		string message = device.Dialogs[0].Message;
-		Assert.True(device.Answer("1"));
-		return message;
-	}
-
 	[Fact]
 	public void StartReachesTheTitlePage()
 	{

@@ -203,10 +203,8 @@ namespace ViewJson
                     if (activateTime > 0)
                     {
                         playerCar.activate_time = new PlayerCars.Car.ActivateTime();
-                        // Hours uses TimeSpan.Hours, so 90000 seconds (25h) shows as 1h and the
-                        // whole days are lost.
                         var ts = TimeSpan.FromSeconds(activateTime);
-                        playerCar.activate_time.h = ts.Hours;
+                        playerCar.activate_time.h = (int)ts.TotalHours;
                         playerCar.activate_time.m = ts.Minutes;
                         playerCar.activate_time.s = ts.Seconds;
                     }
@@ -1007,9 +1005,7 @@ namespace ViewJson
             }
             if (afterRaw != null)
             {
-                // after.id and size_up_parts_id come from beforeRaw, so this throws if the base is
-                // only found after.
-                result.after.id = beforeRaw.id; // 受け取る際は、beforeのpartsのidを入れておいて下さい
+                result.after.id = (beforeRaw ?? afterRaw).id; // 受け取る際は、beforeのpartsのidを入れておいて下さい
                 result.after.type = afterRaw.type;
                 result.after.size = afterRaw.size;
                 result.after.max_level = afterRaw.max_level;
@@ -1021,7 +1017,7 @@ namespace ViewJson
                 result.after.dash = afterRaw.dash;
                 result.after.nitro_level = afterRaw.nitro_level;
                 result.after.fuel_cost = afterRaw.fuel_cost;
-                result.after.size_up_parts_id = beforeRaw.size_up_parts_id;
+                result.after.size_up_parts_id = (beforeRaw ?? afterRaw).size_up_parts_id;
                 result.after.level = afterRaw.possession.level;
                 result.after.kyoka_do = afterRaw.possession.kyoka_do;
                 result.after.kyoka_do_next = afterRaw.possession.kyoka_do_next;

@@ -1,6 +1,7 @@
 // Stand-in for the game server and its CDN: a plain stand-in on 127.0.0.1, not a rebuilt server.
 // This file is the HTTP plumbing. POST game/<path> is answered by GameState (the envelope of the
-// game protocol); GET and HEAD of cdn/, web/ and maintenance/ are answered by GameCdn.
+// game protocol); GET and HEAD of cdn/, web/ and maintenance/ are answered by GameCdn; dumpheader.php
+// (a named host's page, reached through HostProxy) answers the request's headers.
 using System;
 using System.IO;
 using System.Net;
@@ -55,6 +56,8 @@ namespace GameServerStandIn
 
         /// <summary>The last logged-in player as JSON: base, cars, car_box, parts, items.</summary>
         public JsonObject Snapshot() => state.Snapshot();
+        /// <summary>Sets the gasoline of the last logged-in player, as if spent in races.</summary>
+        public void SetGasoline(int gasoline) => state.SetGasoline(gasoline);
 
         public void Start(int port = 0)
         {
@@ -107,6 +110,14 @@ namespace GameServerStandIn
                     using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
                     var (status, json) = state.Handle(path.Substring(5), body);
                     Send(res, status, json == null ? null : Encoding.UTF8.GetBytes(json), "application/json; charset=utf-8", false);
+                    return;
+                }
+                if (path == "dumpheader.php")
+                {
+                    // The developer's header dump (ValvanorHttpWebRequestTest): the request's headers as text.
+                    var headers = new StringBuilder();
+                    foreach (string key in ctx.Request.Headers.AllKeys) headers.Append(key + ": " + ctx.Request.Headers[key] + "\n");
+                    Send(res, 200, Encoding.UTF8.GetBytes(headers.ToString()), "text/plain; charset=utf-8", false);
                     return;
                 }
                 if (method != "GET" && method != "HEAD") { Send(res, 405, null, null, false); return; }

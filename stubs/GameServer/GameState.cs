@@ -263,6 +263,15 @@ namespace GameServerStandIn
             }
         }
 
+        internal void SetGasoline(int gasoline)
+        {
+            lock (gate)
+            {
+                last.Gasoline = gasoline;
+                last.GasolineAt = server.Now;
+            }
+        }
+
         // ---- start and users ----
 
         JsonObject GetApiUrl(JsonObject m) => new JsonObject
@@ -314,6 +323,7 @@ namespace GameServerStandIn
             foreach (int id in new[] { 1001, 1001, 2001, 2001 }) p.Garage.Add(NewCar(p, Cars.First(c => c.Id == id)));
             p.Box.Add(NewCar(p, Cars.First(c => c.Id == 2001)));
             p.MyCar = p.Garage[0].HaveId;
+            p.Garage[2].Favorite = true;
             foreach (int id in new[] { 501, 501, 501, 502, 503, 504, 505, 506, 506 })
                 p.Parts.Add(new Part { M = PartsMaster.First(x => x.Id == id), HaveId = p.NextId++, GetDate = now });
             users[p.UserId] = p;
@@ -390,7 +400,7 @@ namespace GameServerStandIn
         JsonObject SellParts(JsonObject m)
         {
             var sold = Ints(m, "parts_have_ids").Select(FindPart).Distinct().ToList();
-            if (sold.Count == 0) throw new RuleError(GameServer.ErrorBadRequest);
+            if (sold.Count == 0 || sold.Any(p => p.Car != null)) throw new RuleError(GameServer.ErrorBadRequest);
             foreach (var p in sold)
             {
                 P.Coin += SalePrice(p);
@@ -539,12 +549,13 @@ namespace GameServerStandIn
 
         // ---- items ----
 
+        // A large tank fills up the gasoline, a small one adds 40% of the maximum (HCUseItemScript's item names).
         JsonObject UseTank(bool large)
         {
             int gas = Gas(P);
             if ((large ? P.TankL : P.TankS) <= 0) throw new RuleError(GameServer.ErrorItem);
             if (large) P.TankL--; else P.TankS--;
-            P.Gasoline = Math.Max(gas, Math.Min(P.GasolineMax, gas + (large ? P.GasolineMax : P.GasolineMax / 2)));
+            P.Gasoline = Math.Max(gas, Math.Min(P.GasolineMax, gas + (large ? P.GasolineMax : P.GasolineMax * 2 / 5)));
             return new JsonObject { ["gasoline"] = P.Gasoline };
         }
 

@@ -20,6 +20,7 @@ public static partial class PlayerScenes
 	public static void RegisterAll()
 	{
 		foreach (var (name, build) in scenes) EngineHost.RegisterScene(name, build);
+		foreach (var (name, build) in debugScenes) EngineHost.RegisterScene(name, build);
 	}
 
 	// First scene: the game root (its services stay for the whole run) and the script that moves on.
@@ -89,6 +90,7 @@ public static partial class PlayerScenes
 			foreach (var type in kv.Value) go.AddComponent(type.FullName);
 		}
 		Wire(root.GetComponentInChildren<HCBattlePageScript>(), "garageScript", root.GetComponentInChildren<HCGarageScript>());
+		Wire(root.GetComponentInChildren<HCGarageScript>(), "carsActivateScript", root.GetComponentInChildren<HCCarsActivateScript>());
 		Wire(root.GetComponentInChildren<HCTuneUpScript>(), "mycarActivateTimeScript", myCarActivate);
 		foreach (Transform child in root.transform)
 		{

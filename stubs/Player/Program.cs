@@ -1,8 +1,9 @@
 // The start program plays the engine's and the device's part: it starts the game server stand-in
-// (or uses --server), registers the scene builders, loads Boot and runs the frames, and plays the
-// device on the console. A line starting with { is a page message for the web view; a race button
-// line ("accel on", "skip", ...) touches the race HUD; other lines answer the open native dialog;
-// "quit" or the end of input ends the run.
+// (or uses --server), registers the scene builders, loads Boot (or the --scene) and runs the frames,
+// and plays the device on the console. A line starting with { is a page message for the web view; a
+// race button line ("accel on", "skip", ...) touches the race HUD; "scene NAME" and a touch on a
+// debug screen ("click Next", ...) are for the debug scenes; other lines answer the open native
+// dialog; "quit" or the end of input ends the run.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -28,14 +29,15 @@ public static class PlayerMain
 
 	public static int Main(string[] args)
 	{
-		string serverUrl = null, data = Path.Combine(Path.GetTempPath(), "racing-player");
+		string serverUrl = null, scene = "Boot", data = Path.Combine(Path.GetTempPath(), "racing-player");
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--server" && i + 1 < args.Length) serverUrl = args[++i];
 			else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+			else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
 			else
 			{
-				Console.Error.WriteLine("usage: Player [--server URL] [--data DIR]");
+				Console.Error.WriteLine("usage: Player [--server URL] [--data DIR] [--scene NAME]");
 				return 2;
 			}
 		}
@@ -53,6 +55,7 @@ public static class PlayerMain
 			serverUrl = server.BaseUrl;
 		}
 		UseServer(serverUrl);
+		HostProxy.Route(serverUrl);
 		EngineHost.SetDataFolder(data);
 		var device = new Device();
 		device.Install();
@@ -60,7 +63,7 @@ public static class PlayerMain
 		Console.WriteLine("player> type a page message {\"eventID\":...}, a dialog answer, or quit");
 
 		PlayerScenes.RegisterAll();
-		Application.LoadLevel("Boot");
+		Application.LoadLevel(scene);
 		Run(device);
 		server?.Dispose();
 		return 0;
@@ -82,7 +85,9 @@ public static class PlayerMain
 		bool told = false;
 		while (true)
 		{
-			EngineHost.Step();
+			try { EngineHost.Step(); }
+			catch (InvalidOperationException e) { Console.WriteLine("player> " + e.Message); }
+			PlayerScenes.ShowDebug();
 
 			// A line waits until what it is for is there: a page message for a loaded page with no
 			// dialog over it, an answer for an open dialog.
@@ -95,12 +100,12 @@ public static class PlayerMain
 					lines.TryDequeue(out _);
 					continue;
 				}
-				string race = PlayerScenes.RaceLine(t);
+				string race = PlayerScenes.RaceLine(t) ?? PlayerScenes.DebugLine(t);
 				string wait = race != null ? (race.Length > 0 ? race : null) : t.StartsWith("{") ? PageWait(device) : device.Dialogs.Count == 0 ? "no dialog is open" : null;
-				if (wait == null && race == null)
+				if (wait == null)
 				{
 					if (t.StartsWith("{")) WebViewObject.Current.CallFromJS(t);
-					else if (!device.Answer(t)) Console.WriteLine("player> '" + t + "' is no button of the dialog");
+					else if (race == null && !device.Answer(t)) Console.WriteLine("player> '" + t + "' is no button of the dialog");
 				}
 				else if (inputEnded && waiting.ElapsedMilliseconds > LineWaitMilliseconds)
 					Console.WriteLine("player> dropped '" + t + "': " + wait);

@@ -11,6 +11,9 @@ public static partial class PlayerScenes
 {
 	public static void Race()
 	{
+		// Made first, so that it is the first to go when the scene is left.
+		var controller = new GameObject("RaceController");
+		controller.SetActive(false);
 		var dbObject = new GameObject("RaceDatabase");
 		var db = dbObject.AddComponent<RaceDatabase>();
 		var ui = new GameObject("RaceUI").AddComponent<RaceUIScript>();
@@ -20,8 +23,6 @@ public static partial class PlayerScenes
 		new GameObject("RaceClock").AddComponent<RaceClock>();
 
 		// The phases: only the first starts enabled; each hands over with ChangeNext.
-		var controller = new GameObject("RaceController");
-		controller.SetActive(false);
 		controller.AddComponent<RaceControllerSceneInitScript>();
 		controller.AddComponent<RaceControllerReadyScript>().enabled = false;
 		controller.AddComponent<RaceControllerRunningScript>().enabled = false;
@@ -63,8 +64,8 @@ public static partial class PlayerScenes
 
 	static bool raceRealTime;
 
-	// The device's touch screen on the race HUD. Null for other lines; "" once done; else what the
-	// line waits for (its button shown and enabled).
+	// The device's touch screen on the race HUD: null for other lines, "" once touched, else what
+	// the line waits for. A finger held where a button is not shown yet presses it once it shows.
 	public static string RaceLine(string line)
 	{
 		var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -75,15 +76,9 @@ public static partial class PlayerScenes
 		raceRealTime = true;
 		var ui = RaceDatabase.instance != null ? RaceDatabase.instance.RaceUI : null;
 		if (ui == null) return "no race is shown";
-		if (!tap && parts[1] == "off")
-		{
-			ui.Release(button);
-			return "";
-		}
-		if (!ui.isDisplayButton(button)) return "the " + button + " button is not shown";
 		if (tap) ui.Tap(button);
-		else ui.Press(button);
-		if (!ui.isOnButton(button)) return "the " + button + " button is not enabled";
+		else if (parts[1] == "on") ui.Press(button);
+		else ui.Release(button);
 		return "";
 	}
 

@@ -59,6 +59,25 @@ namespace UnityEngine
 
         public static void SendApplicationPause(bool paused) => EngineCore.Broadcast("OnApplicationPause", paused);
 
+        // IMGUI: a control the last OnGUI pass drew ("[Button] Next", "[Toggle x] PlayerAI", "[Slider 1] 0.5",
+        // "[Grid VS] STORY|VS", "[Field] abc", "[Label] text").
+        public sealed class GuiControl
+        {
+            public readonly string Kind, Text, Value;
+            internal GuiControl(string kind, string text, string value) { Kind = kind; Text = text; Value = value; }
+            public override string ToString() => "[" + Kind + (Value != null ? " " + Value : "") + "] " + Text;
+        }
+
+        public static IReadOnlyList<GuiControl> GuiControls => GuiPass.shown;
+
+        // Queues a touch for the next OnGUI pass: "click LABEL", "toggle LABEL", "slide N VALUE" (the Nth slider),
+        // "pick ENTRY" (a grid entry), "type TEXT" (the first text field). Null for other lines, "" once queued,
+        // else what the line waits for (its control drawn by the last pass).
+        public static string GuiInput(string line) => GuiPass.Queue(line.Trim());
+
+        // True from a queued touch until a pass after the one that took it.
+        public static bool GuiTouchPending => GuiPass.TouchPending;
+
         public static GameObject[] GetRootObjects() =>
             EngineCore.SceneObjects().Where(o => o.tr.parentTr == null).ToArray();
     }
@@ -149,7 +168,9 @@ namespace UnityEngine
             foreach (var mb in snap) if (mb.started && CanRun(mb)) Invoke(mb, MessagesOf(mb.GetType()).Update);
             RunRoutines();
             foreach (var mb in snap) if (mb.started && CanRun(mb)) Invoke(mb, MessagesOf(mb.GetType()).LateUpdate);
+            GuiPass.Begin();
             foreach (var mb in snap) if (mb.started && CanRun(mb)) Invoke(mb, MessagesOf(mb.GetType()).OnGUI);
+            GuiPass.End();
 
             ProcessDestroys();
             ProcessLevelLoad();
@@ -213,6 +234,7 @@ namespace UnityEngine
             Random.Reseed();
             Social.ResetPlatform();
             GUI.enabled = true;
+            GuiPass.Reset();
             RenderTexture.active = null;
             Application.targetFrameRate = -1;
             Caching.ResetSettings();

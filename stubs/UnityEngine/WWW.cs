@@ -329,7 +329,8 @@ namespace UnityEngine
         }
     }
 
-    // Bundles from LoadFromCacheOrDownload are kept under temporaryCachePath/AssetBundleCache/<url hash>/<version>.
+    // Bundles from LoadFromCacheOrDownload are kept under temporaryCachePath/AssetBundleCache/<url hash>/<version>;
+    // the url's query is not part of the key (the game adds a datetime query to every bundle url).
     public static class Caching
     {
         public static bool ready => true;
@@ -348,7 +349,7 @@ namespace UnityEngine
 
         internal static string PathFor(string url, int version)
         {
-            var hash = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(url ?? ""))).ToLowerInvariant();
+            var hash = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes((url ?? "").Split('?')[0]))).ToLowerInvariant();
             return Path.Combine(Root, hash, version.ToString());
         }
 

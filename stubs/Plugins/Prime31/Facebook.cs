@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Facebook plugin (FacebookAndroid, FacebookiOS, Prime31.FacebookManager, Prime31.Facebook): never signed in, every login/share/graph call fails on the next frame.
+// Stand-in for the Prime31 Facebook plugin (FacebookAndroid, FacebookiOS, Prime31.FacebookManager, Prime31.Facebook): never signed in, every login/share/graph call fails on the next frame; app events are recorded.
 using System;
 using System.Collections.Generic;
 using Prime31;
@@ -55,8 +55,21 @@ public static class FacebookAndroid
         FacebookManager.RaiseShareDialogFailed("Facebook share dialog is not available (stand-in)");
     }
     public static void logout() { }
-    public static void logEvent(string eventName, Dictionary<string, object> parameters = null) { }
-    public static void logEvent(string eventName, double valueToSum, Dictionary<string, object> parameters = null) { }
+
+    /// <summary>App events the game logged, one line each: "NAME", "NAME 1.01", then "{key=value, ...}" when given.</summary>
+    public static readonly List<string> LoggedEvents = new List<string>();
+
+    public static void logEvent(string eventName, Dictionary<string, object> parameters = null) { Log(eventName, parameters); }
+    public static void logEvent(string eventName, double valueToSum, Dictionary<string, object> parameters = null)
+    {
+        Log(eventName + " " + valueToSum.ToString("r", System.Globalization.CultureInfo.InvariantCulture), parameters);
+    }
+
+    static void Log(string line, Dictionary<string, object> parameters)
+    {
+        if (parameters != null) line += " {" + string.Join(", ", System.Linq.Enumerable.Select(parameters, p => p.Key + "=" + p.Value)) + "}";
+        LoggedEvents.Add(line);
+    }
 }
 
 public static class FacebookiOS

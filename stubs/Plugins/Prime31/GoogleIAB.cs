@@ -12,19 +12,29 @@ public static class GoogleIAB
     /// <summary>Response code given with purchaseFailedEvent (1 = BILLING_RESPONSE_RESULT_USER_CANCELED).</summary>
     const int UnpaidResponseCode = 1;
 
-    static int orderNumber;
+    /// <summary>The products the store lists when asked without ids: the game server stand-in's gold products.</summary>
+    static readonly string[] catalogue = { "gold_100", "gold_550" };
 
-    public static void init(string publicKey) { EngineHost.Post(() => GoogleIABManager.Raise.billingSupported()); }
+    static int orderNumber;
+    /// <summary>Purchases made and not consumed yet (only a test's purchase can be one), for this service's life.</summary>
+    static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
+
+    public static void init(string publicKey)
+    {
+        owned.Clear();
+        EngineHost.Post(() => GoogleIABManager.Raise.billingSupported());
+    }
     public static void setAutoVerifySignatures(bool shouldVerify) { }
     public static void unbindService() { }
 
-    /// <summary>Answers on the next frame with no owned purchases and one GoogleSkuInfo per requested sku.</summary>
+    /// <summary>Answers on the next frame with the owned purchases and one GoogleSkuInfo per requested sku (the catalogue when none).</summary>
     public static void queryInventory(string[] skus)
     {
         var infos = new List<GoogleSkuInfo>();
-        foreach (var sku in skus ?? new string[0])
+        foreach (var sku in skus == null || skus.Length == 0 ? catalogue : skus)
             infos.Add(new GoogleSkuInfo { productId = sku, title = sku, description = sku, price = "$0.99", priceCurrencyCode = "USD", priceAmountMicros = 990000 });
-        EngineHost.Post(() => GoogleIABManager.Raise.queryInventorySucceeded(new List<GooglePurchase>(), infos));
+        var purchases = new List<GooglePurchase>(owned);
+        EngineHost.Post(() => GoogleIABManager.Raise.queryInventorySucceeded(purchases, infos));
     }
 
     /// <summary>Unpaid: purchaseFailedEvent on the next frame, unless a test set testPurchaseSucceeds.</summary>
@@ -43,6 +53,7 @@ public static class GoogleIAB
             { "orderId", orderId }, { "packageName", "test.package" }, { "productId", sku }, { "purchaseTime", 1420070400000L + n * 1000L },
             { "purchaseState", 0 }, { "developerPayload", developerPayload ?? "" }, { "purchaseToken", "test-token-" + orderId },
         });
+        owned.Add(p);
         EngineHost.Post(() =>
         {
             GoogleIABManager.Raise.purchaseCompleteAwaitingVerification(p.originalJson, p.signature);
@@ -50,10 +61,16 @@ public static class GoogleIAB
         });
     }
 
-    /// <summary>consumePurchaseSucceededEvent on the next frame.</summary>
+    /// <summary>On the next frame: consumePurchaseSucceededEvent for an owned purchase of sku, else consumePurchaseFailedEvent.</summary>
     public static void consumeProduct(string sku)
     {
-        var p = new GooglePurchase { productId = sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased };
+        var p = owned.Find(x => x.productId == sku);
+        if (p == null)
+        {
+            EngineHost.Post(() => GoogleIABManager.Raise.consumePurchaseFailed("Item not owned: " + sku));
+            return;
+        }
+        owned.Remove(p);
         EngineHost.Post(() => GoogleIABManager.Raise.consumePurchaseSucceeded(p));
     }
 }
@@ -79,6 +96,7 @@ public static class GoogleIABManager
         public static void purchaseSucceeded(GooglePurchase p) { purchaseSucceededEvent?.Invoke(p); }
         public static void purchaseFailed(string m, int code) { purchaseFailedEvent?.Invoke(m, code); }
         public static void consumePurchaseSucceeded(GooglePurchase p) { consumePurchaseSucceededEvent?.Invoke(p); }
+        public static void consumePurchaseFailed(string m) { consumePurchaseFailedEvent?.Invoke(m); }
     }
 }
 

@@ -1,0 +1,138 @@
+// Parts in the menu as the Player runs them: tune up with its activation timers, power up, selling
+// parts, favourites, and a waiting car whose parts finish activating.
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+[Collection("EngineHost")]
+public class PartsMenuTests : PlayerSession
+{
+	const string Next = "web> js PageTransition.Next(";
+
+	// Sends a page message and returns the JSON of the page's next PageTransition.Next.
+	static JsonNode Answer(string eventID, string args = "{}")
+	{
+		int count = WebViewObject.History.Count(l => l.StartsWith(Next));
+		Page(eventID, args);
+		Assert.True(RunUntil(() => WebViewObject.History.Count(l => l.StartsWith(Next)) > count));
+		string line = WebViewObject.History.Last(l => l.StartsWith(Next));
+		return JsonNode.Parse(line.Substring(Next.Length, line.Length - Next.Length - 2));
+	}
+
+	JsonNode ServerPart(int haveId) => server.Snapshot()["parts"].AsArray().FirstOrDefault(p => (int)p["possession"]["have_id"] == haveId);
+
+	// The have_ids of the player's unattached parts of one part type.
+	int[] FreeParts(int type) => server.Snapshot()["parts"].AsArray()
+		.Where(p => (int)p["type"] == type && p["possession"]["set_date"] == null).Select(p => (int)p["possession"]["have_id"]).ToArray();
+
+	[Fact]
+	public void AttachingAPartStartsItsSlotTimerAndDetachingEmptiesTheSlot()
+	{
+		StartRegistered();
+		int part = FreeParts(1)[0];
+		Assert.Equal(0, (int)Answer("OnTuneUp", "{\"scene\":\"Garage\"}")["activate_time"]);
+
+		var top = Answer("OnSetParts", "{\"slot_type\":\"Engine\",\"have_id\":" + part + "}");
+
+		Assert.Equal(120, (int)top["activate_time"]);
+		Assert.Equal(501, (int)top["parts_slot"][0]["parts"]["id"]);
+		Assert.True(RunUntil(() => Printed("web> js System.updatePartsSlot(\"Engine\",0,119);")));
+		Assert.NotNull(ServerPart(part)["possession"]["set_date"]);
+
+		top = Answer("OnRemoveParts", "{\"have_id\":" + part + "}");
+
+		Assert.Equal(0, (int)top["activate_time"]);
+		Assert.Null(top["parts_slot"][0]["parts"]);
+		Assert.Null(ServerPart(part)["possession"]["set_date"]);
+	}
+
+	[Fact]
+	public void PowerUpWithTwoMaterialsRaisesTheBasePart()
+	{
+		StartRegistered();
+		int[] engines = FreeParts(1);
+		int coin = (int)server.Snapshot()["base"]["coin"];
+		Answer("OnPartsPowerUpTop", "{\"scene\":\"Garage\"}");
+		Answer("OnSelectBaseParts", "{\"have_id\":" + engines[0] + "}");
+		Answer("OnChangeMaterialPartsSelect", "{\"have_id\":" + engines[1] + ",\"selected\":true}");
+		Assert.Equal(200, (int)Answer("OnChangeMaterialPartsSelect", "{\"have_id\":" + engines[2] + ",\"selected\":true}")["use_coin"]);
+
+		var result = Answer("OnPowerUpParts");
+
+		Assert.Equal(1, (int)result["before"]["level"]);
+		Assert.Equal(2, (int)result["after"]["level"]);
+		Assert.Equal(2, (int)ServerPart(engines[0])["possession"]["level"]);
+		Assert.Null(ServerPart(engines[1]));
+		Assert.Null(ServerPart(engines[2]));
+		Assert.Equal(coin - 200, (int)server.Snapshot()["base"]["coin"]);
+	}
+
+	[Fact]
+	public void SellingAPartRemovesItAndAddsItsPrice()
+	{
+		StartRegistered();
+		int part = FreeParts(2)[0];
+		int coin = (int)server.Snapshot()["base"]["coin"];
+		Answer("OnSellTop", "{\"scene\":\"Garage\"}");
+		Answer("OnSellPartsList");
+		Answer("OnChangeSellPartsSelect", "{\"have_id\":" + part + ",\"selected\":true}");
+		Assert.Equal(200, (int)Answer("OnSellPartsConfirm")["sale_coin"]);
+
+		var list = Answer("OnSellParts");
+
+		Assert.Equal(coin + 200, (int)list["coin"]);
+		Assert.DoesNotContain(list["parts"].AsArray(), p => (int)p["have_id"] == part);
+		Assert.Null(ServerPart(part));
+		Assert.Equal(coin + 200, (int)server.Snapshot()["base"]["coin"]);
+	}
+
+	[Fact]
+	public void SettingAFavouritePartIsStoredByTheServer()
+	{
+		StartRegistered();
+		int part = FreeParts(3)[0];
+		Answer("OnPartsList", "{\"scene\":\"Garage\"}");
+
+		var answer = Answer("OnSetFavoriteParts", "{\"have_id\":" + part + ",\"favorite\":true}");
+
+		Assert.Equal(part, (int)answer["have_id"]);
+		Assert.True((bool)answer["favorite_flag"]);
+		Assert.True((bool)ServerPart(part)["possession"]["favorite_flag"]);
+	}
+
+	[Fact]
+	public void AWaitingCarIsNotifiedWhenItsPartsFinishActivating()
+	{
+		StartRegistered();
+		int myCar = (int)server.Snapshot()["base"]["mycar_have_id"];
+		Answer("OnTuneUp", "{\"scene\":\"Garage\"}");
+		Answer("OnSetParts", "{\"slot_type\":\"Engine\",\"have_id\":" + FreeParts(1)[0] + "}");
+		var cars = Answer("OnBattleCarSelectList", "{\"scene\":\"Battle\"}");
+		Assert.NotNull(cars["cars"].AsArray().Single(c => (int)c["have_id"] == myCar)["activate_time"]);
+		Assert.False(Printed("web> js System.openCarPartsResultWindow(" + myCar + ");"));
+
+		// Ten minutes later by the server clock, which the client reads from the next answer.
+		server.ClockOffset = TimeSpan.FromMinutes(10);
+		Answer("OnPartsActivateRightNowWindow");
+
+		Assert.True(RunUntil(() => Printed("web> js System.openCarPartsResultWindow(" + myCar + ");")));
+		Assert.True(RunUntil(() => Printed("web> js System.updateCarActivateTime(" + myCar + ",{\"h\":0,\"m\":0,\"s\":0});")));
+	}
+
+	[Fact]
+	public void PowerUpWithNoMaterialOpensTheWrongExecDialog()
+	{
+		StartRegistered();
+		int part = FreeParts(1)[0];
+		Answer("OnPartsPowerUpTop", "{\"scene\":\"Garage\"}");
+		Answer("OnSelectBaseParts", "{\"have_id\":" + part + "}");
+
+		Page("OnPowerUpParts");
+
+		Assert.Equal(ErrorText(WebController.offsetWebViewError + (int)WebViewErrorCode.PartsPowerUpWrongExec), AnswerDialog());
+		Assert.Equal(1, (int)ServerPart(part)["possession"]["level"]);
+		Assert.Equal(9, server.Snapshot()["parts"].AsArray().Count);
+	}
+}

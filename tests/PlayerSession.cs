@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+// A run of the program as the Player runs it: its scenes, from Boot, against the stand-in server on
+// loopback, with the Player's device answering the native dialogs. The test classes derive from it.
+[Collection("EngineHost")]
+public abstract class PlayerSession : IDisposable
+{
+	protected readonly GameServer server = new GameServer();
+	protected readonly Device device = new Device { Output = null };
+	readonly string data = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
+	readonly Action<string> webOutput = WebViewObject.Output;
+
+	protected PlayerSession()
+	{
+		server.Start();
+		WebViewObject.Output = null;
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		EngineHost.AndroidStaticCall = null;
+		WebViewObject.Output = webOutput;
+		server.Dispose();
+		try { Directory.Delete(data, true); } catch (IOException) { }
+	}
+
+	// A fresh start of the program on the same data folder (statics as in a new process), from Boot or
+	// the scene the Player's --scene names.
+	protected void Start(string scene = "Boot")
+	{
+		EngineHost.Reset();
+		typeof(TitleLogoScript).GetField("firstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		typeof(WebController).GetField("isInitCompleted", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		WebViewObject.History.Clear();
+		PlayerMain.UseServer(server.BaseUrl);
+		EngineHost.SetDataFolder(data);
+		device.Install();
+		PlayerScenes.RegisterAll();
+		Application.LoadLevel(scene);
+	}
+
+	protected static bool RunUntil(Func<bool> done, int frames = 10000) =>
+		EngineHost.RunUntil(() =>
+		{
+			if (done()) return true;
+			Thread.Sleep(1);
+			return false;
+		}, frames);
+
+	protected static bool Printed(string line) => WebViewObject.History.Contains(line);
+
+	protected static string TitlePage => "web> load " + GARRIREXRacingServerPath.webView + "title.html";
+
+	protected static string ErrorText(int code) =>
+		JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Text", "error-en.txt")))[(900000000 + code).ToString()];
+
+	protected static void Page(string eventID, string args = "{}") =>
+		WebViewObject.Current.CallFromJS("{\"eventID\":\"" + eventID + "\",\"args\":" + args + "}");
+
+	protected static string Nickname(string name) => "{\"nickname\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes(name)) + "\"}";
+
+	protected string AnswerDialog()
+	{
+		Assert.True(RunUntil(() => device.Dialogs.Count > 0));
+		string message = device.Dialogs[0].Message;
+		Assert.True(device.Answer("1"));
+		return message;
+	}
+
+
+	// A new player registered and logged in, as the title page does it.
+	protected void StartRegistered(string name = "Racer")
+	{
+		Start();
+		Assert.True(RunUntil(() => Printed(TitlePage)));
+		Page("OnUserRegist", Nickname(name));
+		Page("OnWaitUserRegist");
+		Assert.True(RunUntil(() => WebViewObject.History.Count(l => l == "web> js PageTransition.Next();") == 2));
+	}
+}
