@@ -8,19 +8,6 @@ using Xunit;
 [Collection("EngineHost")]
 public class CarMenuTests : PlayerSession
 {
-	const string NextCall = "web> js PageTransition.Next(";
-
-	// The page event, then the JSON of the page transition it answers.
-	static JsonNode Next(string eventID, string args = "{}")
-	{
-		int before = WebViewObject.History.Count;
-		Page(eventID, args);
-		Assert.True(RunUntil(() => WebViewObject.History.Skip(before).Any(l => l.StartsWith(NextCall))));
-		string line = WebViewObject.History.Skip(before).First(l => l.StartsWith(NextCall));
-		string json = line.Substring(NextCall.Length, line.Length - NextCall.Length - 2);
-		return json.Length == 0 ? null : JsonNode.Parse(json);
-	}
-
 	static int[] HaveIds(JsonNode cars) => cars.AsArray().Select(c => (int)c["have_id"]).ToArray();
 
 	static int[] ServerIds(JsonNode cars) => cars.AsArray().Select(c => (int)c["possession"]["have_id"]).ToArray();

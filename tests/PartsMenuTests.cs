@@ -9,18 +9,6 @@ using Xunit;
 [Collection("EngineHost")]
 public class PartsMenuTests : PlayerSession
 {
-	const string Next = "web> js PageTransition.Next(";
-
-	// Sends a page message and returns the JSON of the page's next PageTransition.Next.
-	static JsonNode Answer(string eventID, string args = "{}")
-	{
-		int count = WebViewObject.History.Count(l => l.StartsWith(Next));
-		Page(eventID, args);
-		Assert.True(RunUntil(() => WebViewObject.History.Count(l => l.StartsWith(Next)) > count));
-		string line = WebViewObject.History.Last(l => l.StartsWith(Next));
-		return JsonNode.Parse(line.Substring(Next.Length, line.Length - Next.Length - 2));
-	}
-
 	JsonNode ServerPart(int haveId) => server.Snapshot()["parts"].AsArray().FirstOrDefault(p => (int)p["possession"]["have_id"] == haveId);
 
 	// The have_ids of the player's unattached parts of one part type.
@@ -32,16 +20,16 @@ public class PartsMenuTests : PlayerSession
 	{
 		StartRegistered();
 		int part = FreeParts(1)[0];
-		Assert.Equal(0, (int)Answer("OnTuneUp", "{\"scene\":\"Garage\"}")["activate_time"]);
+		Assert.Equal(0, (int)Next("OnTuneUp", "{\"scene\":\"Garage\"}")["activate_time"]);
 
-		var top = Answer("OnSetParts", "{\"slot_type\":\"Engine\",\"have_id\":" + part + "}");
+		var top = Next("OnSetParts", "{\"slot_type\":\"Engine\",\"have_id\":" + part + "}");
 
 		Assert.Equal(120, (int)top["activate_time"]);
 		Assert.Equal(501, (int)top["parts_slot"][0]["parts"]["id"]);
 		Assert.True(RunUntil(() => Printed("web> js System.updatePartsSlot(\"Engine\",0,119);")));
 		Assert.NotNull(ServerPart(part)["possession"]["set_date"]);
 
-		top = Answer("OnRemoveParts", "{\"have_id\":" + part + "}");
+		top = Next("OnRemoveParts", "{\"have_id\":" + part + "}");
 
 		Assert.Equal(0, (int)top["activate_time"]);
 		Assert.Null(top["parts_slot"][0]["parts"]);
@@ -54,12 +42,12 @@ public class PartsMenuTests : PlayerSession
 		StartRegistered();
 		int[] engines = FreeParts(1);
 		int coin = (int)server.Snapshot()["base"]["coin"];
-		Answer("OnPartsPowerUpTop", "{\"scene\":\"Garage\"}");
-		Answer("OnSelectBaseParts", "{\"have_id\":" + engines[0] + "}");
-		Answer("OnChangeMaterialPartsSelect", "{\"have_id\":" + engines[1] + ",\"selected\":true}");
-		Assert.Equal(200, (int)Answer("OnChangeMaterialPartsSelect", "{\"have_id\":" + engines[2] + ",\"selected\":true}")["use_coin"]);
+		Next("OnPartsPowerUpTop", "{\"scene\":\"Garage\"}");
+		Next("OnSelectBaseParts", "{\"have_id\":" + engines[0] + "}");
+		Next("OnChangeMaterialPartsSelect", "{\"have_id\":" + engines[1] + ",\"selected\":true}");
+		Assert.Equal(200, (int)Next("OnChangeMaterialPartsSelect", "{\"have_id\":" + engines[2] + ",\"selected\":true}")["use_coin"]);
 
-		var result = Answer("OnPowerUpParts");
+		var result = Next("OnPowerUpParts");
 
 		Assert.Equal(1, (int)result["before"]["level"]);
 		Assert.Equal(2, (int)result["after"]["level"]);
@@ -75,12 +63,12 @@ public class PartsMenuTests : PlayerSession
 		StartRegistered();
 		int part = FreeParts(2)[0];
 		int coin = (int)server.Snapshot()["base"]["coin"];
-		Answer("OnSellTop", "{\"scene\":\"Garage\"}");
-		Answer("OnSellPartsList");
-		Answer("OnChangeSellPartsSelect", "{\"have_id\":" + part + ",\"selected\":true}");
-		Assert.Equal(200, (int)Answer("OnSellPartsConfirm")["sale_coin"]);
+		Next("OnSellTop", "{\"scene\":\"Garage\"}");
+		Next("OnSellPartsList");
+		Next("OnChangeSellPartsSelect", "{\"have_id\":" + part + ",\"selected\":true}");
+		Assert.Equal(200, (int)Next("OnSellPartsConfirm")["sale_coin"]);
 
-		var list = Answer("OnSellParts");
+		var list = Next("OnSellParts");
 
 		Assert.Equal(coin + 200, (int)list["coin"]);
 		Assert.DoesNotContain(list["parts"].AsArray(), p => (int)p["have_id"] == part);
@@ -93,9 +81,9 @@ public class PartsMenuTests : PlayerSession
 	{
 		StartRegistered();
 		int part = FreeParts(3)[0];
-		Answer("OnPartsList", "{\"scene\":\"Garage\"}");
+		Next("OnPartsList", "{\"scene\":\"Garage\"}");
 
-		var answer = Answer("OnSetFavoriteParts", "{\"have_id\":" + part + ",\"favorite\":true}");
+		var answer = Next("OnSetFavoriteParts", "{\"have_id\":" + part + ",\"favorite\":true}");
 
 		Assert.Equal(part, (int)answer["have_id"]);
 		Assert.True((bool)answer["favorite_flag"]);
@@ -107,15 +95,15 @@ public class PartsMenuTests : PlayerSession
 	{
 		StartRegistered();
 		int myCar = (int)server.Snapshot()["base"]["mycar_have_id"];
-		Answer("OnTuneUp", "{\"scene\":\"Garage\"}");
-		Answer("OnSetParts", "{\"slot_type\":\"Engine\",\"have_id\":" + FreeParts(1)[0] + "}");
-		var cars = Answer("OnBattleCarSelectList", "{\"scene\":\"Battle\"}");
+		Next("OnTuneUp", "{\"scene\":\"Garage\"}");
+		Next("OnSetParts", "{\"slot_type\":\"Engine\",\"have_id\":" + FreeParts(1)[0] + "}");
+		var cars = Next("OnBattleCarSelectList", "{\"scene\":\"Battle\"}");
 		Assert.NotNull(cars["cars"].AsArray().Single(c => (int)c["have_id"] == myCar)["activate_time"]);
 		Assert.False(Printed("web> js System.openCarPartsResultWindow(" + myCar + ");"));
 
 		// Ten minutes later by the server clock, which the client reads from the next answer.
 		server.ClockOffset = TimeSpan.FromMinutes(10);
-		Answer("OnPartsActivateRightNowWindow");
+		Next("OnPartsActivateRightNowWindow");
 
 		Assert.True(RunUntil(() => Printed("web> js System.openCarPartsResultWindow(" + myCar + ");")));
 		Assert.True(RunUntil(() => Printed("web> js System.updateCarActivateTime(" + myCar + ",{\"h\":0,\"m\":0,\"s\":0});")));
@@ -126,8 +114,8 @@ public class PartsMenuTests : PlayerSession
 	{
 		StartRegistered();
 		int part = FreeParts(1)[0];
-		Answer("OnPartsPowerUpTop", "{\"scene\":\"Garage\"}");
-		Answer("OnSelectBaseParts", "{\"have_id\":" + part + "}");
+		Next("OnPartsPowerUpTop", "{\"scene\":\"Garage\"}");
+		Next("OnSelectBaseParts", "{\"have_id\":" + part + "}");
 
 		Page("OnPowerUpParts");
 

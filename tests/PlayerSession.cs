@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
@@ -87,5 +88,18 @@ public abstract class PlayerSession : IDisposable
 		Page("OnUserRegist", Nickname(name));
 		Page("OnWaitUserRegist");
 		Assert.True(RunUntil(() => WebViewObject.History.Count(l => l == "web> js PageTransition.Next();") == 2));
+	}
+
+	protected const string NextCall = "web> js PageTransition.Next(";
+
+	// The page event, then the JSON of the page transition it answers.
+	protected static JsonNode Next(string eventID, string args = "{}")
+	{
+		int before = WebViewObject.History.Count;
+		Page(eventID, args);
+		Assert.True(RunUntil(() => WebViewObject.History.Skip(before).Any(l => l.StartsWith(NextCall))));
+		string line = WebViewObject.History.Skip(before).First(l => l.StartsWith(NextCall));
+		string json = line.Substring(NextCall.Length, line.Length - NextCall.Length - 2);
+		return json.Length == 0 ? null : JsonNode.Parse(json);
 	}
 }

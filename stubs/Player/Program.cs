@@ -30,14 +30,16 @@ public static class PlayerMain
 	public static int Main(string[] args)
 	{
 		string serverUrl = null, scene = "Boot", data = Path.Combine(Path.GetTempPath(), "racing-player");
+		bool maintenance = false;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--server" && i + 1 < args.Length) serverUrl = args[++i];
 			else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
 			else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+			else if (args[i] == "--maintenance") maintenance = true;
 			else
 			{
-				Console.Error.WriteLine("usage: Player [--server URL] [--data DIR] [--scene NAME]");
+				Console.Error.WriteLine("usage: Player [--server URL] [--data DIR] [--scene NAME] [--maintenance]");
 				return 2;
 			}
 		}
@@ -50,7 +52,7 @@ public static class PlayerMain
 		GameServer server = null;
 		if (serverUrl == null)
 		{
-			server = new GameServer();
+			server = new GameServer { Maintenance = maintenance };
 			server.Start();
 			serverUrl = server.BaseUrl;
 		}
