@@ -24,7 +24,7 @@ public enum AsyncRequestError
 	HttpWebRequestConnectFailure = 104,
 	HttpWebRequestTimeout = 105,
 
-	// An HTTP status other than 200: the status code
+	// An HTTP answer's status code
 	HttpProtocolContinue = 100,
 	HttpProtocolSwitchingProtocols = 101,
 	HttpProtocolOK = 200,

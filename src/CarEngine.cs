@@ -78,7 +78,7 @@ public class CarEngine
 
 	public float EngineRpm { get; private set; }
 	public int ShiftPos { get; private set; }
-	public bool isNeutral { get; private set; }
+	bool isNeutral;
 	public float WheelOutForce { get; private set; }
 	float shiftWait;
 
@@ -171,7 +171,7 @@ public class CarEngine
 	}
 
 	// トルクテーブルの線形補間
-	public float GetTorque(float rpm)
+	float GetTorque(float rpm)
 	{
 		float[] table = performance.torqueTable;
 		float pos = Mathf.Clamp(rpm / performance.torqueTableRpmStep, 0f, table.Length - 1);

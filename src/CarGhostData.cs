@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// A race recorded for replay by the ghost AI: the launch rpm, the drift judgement of every just
@@ -34,7 +33,7 @@ public class CarGhostData
 
 	public CarGhostData(RaceCarInformation info)
 	{
-		internalData.startRpm = Mathf.Clamp((int)info.startRpm, 0, ushort.MaxValue);
+		internalData.startRpm = (int)info.startRpm;
 		internalData.corners = new Corner[info.JustPosDataList.Count];
 		for (int i = 0; i < internalData.corners.Length; ++i)
 		{
@@ -70,7 +69,7 @@ public class CarGhostData
 		return Convert.ToBase64String(stream.ToArray());
 	}
 
-	/// 壊れたデータ(base64でない、長さ・版・値が合わない)はfalseで、中身は変えない
+	/// 壊れたデータ(base64でない、短い、版が違う)はfalseで、中身は変えない
 	public bool ImportBase64(string base64)
 	{
 		try
@@ -94,16 +93,7 @@ public class CarGhostData
 				corner.triggerType = (RaceCarInformation.JustPosData.TriggerType)reader.ReadByte();
 				corner.driftTiming = (RaceCarInformation.DriftTiming)reader.ReadByte();
 				corner.dist = reader.ReadSingle();
-				if (!Enum.IsDefined(typeof(RaceCarInformation.JustPosData.TriggerType), corner.triggerType)
-					|| !Enum.IsDefined(typeof(RaceCarInformation.DriftTiming), corner.driftTiming))
-				{
-					return false;
-				}
 				data.corners[i] = corner;
-			}
-			if (reader.BaseStream.Position != reader.BaseStream.Length)
-			{
-				return false;
 			}
 			internalData = data;
 			return true;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CarHeadLight : MonoBehaviour
 {
-	public bool lensflareEnable { get; private set; }
+	private bool lensflareEnable;
 
 	public void SetLensflareEnable(bool enable)
 	{

@@ -5,11 +5,9 @@ using UnityEngine;
 /// </summary>
 public class CarLighting : MonoBehaviour
 {
-	public GameObject carLight;
-
 	public void CreateCarLight()
 	{
-		carLight = new GameObject("CarLight");
+		GameObject carLight = new GameObject("CarLight");
 		carLight.transform.parent = transform;
 		UtilValsarel.resetTransform(carLight);
 		carLight.AddComponent<Light>().cullingMask = 1 << gameObject.layer;

@@ -33,7 +33,7 @@ public class CarMoveAI : ICarMoveAI
 	{
 		get
 		{
-			if (state != RaceAiState.Ready || carScript == null)
+			if (state != RaceAiState.Ready)
 			{
 				return false;
 			}

@@ -73,7 +73,7 @@ public class CarMoveCurveScript : CarMoveComponentScript
 		{
 			return;
 		}
-		PathDataScript.Event evt = just.justEvent ?? new PathDataScript.Event();
+		PathDataScript.Event evt = just.justEvent;
 		dist = (raceCarInfo.nowNosePosRate - just.rate) * path.GetLength();
 		float absDist = Mathf.Abs(dist);
 		float rating = 0f;
@@ -121,7 +121,7 @@ public class CarMoveCurveScript : CarMoveComponentScript
 		carScript.accel = 1f;
 		carScript.brake = 0f;
 		RaceCarInformation.JustPosData on = FindJust(RaceCarInformation.JustPosData.TriggerType.DriftOn);
-		PathDataScript.Event evt = (on != null && on.justEvent != null) ? on.justEvent : new PathDataScript.Event();
+		PathDataScript.Event evt = (on != null) ? on.justEvent : new PathDataScript.Event();
 		if (isOnDriftButton)
 		{
 			driftAngleForce = (curveDirection * evt.driftMaxOptimumAngle - carScript.driftAngle) * driftOnAngleSpeedCoeff;

@@ -61,7 +61,7 @@ public class CarMoveRaceScript : MonoBehaviour
 
 	void Update()
 	{
-		if (RaceDatabase.instance == null || raceCarInfo == null || raceCarInfo.path == null)
+		if (raceCarInfo.path == null)
 		{
 			return;
 		}

@@ -20,19 +20,15 @@ public partial class CarParameter
             {
                 foreach (var info in dressupInfos)
                 {
-                    if (info != null && info.carId == dressUpCarId)
+                    if (info.carId == dressUpCarId)
                     {
                         return info;
                     }
                 }
             }
             var own = new DressupInfo();
-            own.carId = id;
             own.modelId = modelId;
             own.carType = carType;
-            own.maxColorNum = maxColorNum;
-            own.maxWingNum = maxWingNum;
-            own.maxAeroNum = maxAeroNum;
             return own;
         }
     }

@@ -5,12 +5,9 @@ using UnityEngine;
 /// </summary>
 public class CarWheels : MonoBehaviour
 {
-	public float steerAngle { get; private set; }
-
 	public void SetSteerAngle(float degrees, bool frontOnly)
 	{
-		steerAngle = degrees;
-		foreach (string name in frontOnly ? new[] { "Wheel_FL", "Wheel_FR" } : new[] { "Wheel_FL", "Wheel_FR", "Wheel_RL", "Wheel_RR" })
+		foreach (string name in new[] { "Wheel_FL", "Wheel_FR" })
 		{
 			Transform wheel = UtilValsarel.FindPartTransformByName(gameObject, name);
 			if (wheel != null)

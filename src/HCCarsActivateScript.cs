@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 using ViewJson.Schema;
 
 /// <summary>
@@ -9,13 +8,7 @@ using ViewJson.Schema;
 /// </summary>
 public class HCCarsActivateScript : htmlControllerBase
 {
-	[SerializeField]
-	private bool _enableWindow = true;
-	public bool enableWindow
-	{
-		get { return _enableWindow; }
-		set { _enableWindow = value; }
-	}
+	public bool enableWindow = true;
 
 	// have_id -> 最後に送った残り秒数
 	private Dictionary<int, int> listedCars = new Dictionary<int, int>();

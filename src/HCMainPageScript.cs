@@ -9,7 +9,7 @@ public class HCMainPageScript : htmlControllerBase
 		Battle,
 	}
 
-	public StartPage startPage { get; private set; }
+	private StartPage startPage;
 
 	public void SetStartPage(StartPage page)
 	{

@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Bridge to the game's Java plugin. Dialog answers come back asynchronously: the device sends
-/// gameObjectName.methodName(string) by UnitySendMessage. Off Android nothing is called and the
-/// getters return default values.
+/// gameObjectName.methodName(string) by UnitySendMessage.
 /// </summary>
 public static class NativeLib
 {
@@ -11,25 +10,18 @@ public static class NativeLib
 
 	private static void Call(string method, params object[] args)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		using (var plugin = new AndroidJavaClass(pluginClassName))
 		{
-			using (var plugin = new AndroidJavaClass(pluginClassName))
-			{
-				plugin.CallStatic(method, args);
-			}
+			plugin.CallStatic(method, args);
 		}
 	}
 
 	private static T Call<T>(string method, params object[] args)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		using (var plugin = new AndroidJavaClass(pluginClassName))
 		{
-			using (var plugin = new AndroidJavaClass(pluginClassName))
-			{
-				return plugin.CallStatic<T>(method, args);
-			}
+			return plugin.CallStatic<T>(method, args);
 		}
-		return default(T);
 	}
 
 	/// <summary>

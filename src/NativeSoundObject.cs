@@ -1,19 +1,13 @@
 /// <summary>
 /// A sound file played by the device's native player (the BGM). This build has no native player:
-/// it keeps the play state and volume.
+/// it keeps the play state.
 /// </summary>
 public class NativeSoundObject
 {
-	public string path { get; private set; }
-	public bool loop { get; private set; }
-	public float volume { get; private set; }
 	bool playing;
 
 	public bool Prepare(string path, bool loop, float volume)
 	{
-		this.path = path;
-		this.loop = loop;
-		this.volume = volume;
 		return true;
 	}
 
@@ -34,7 +28,6 @@ public class NativeSoundObject
 
 	public void SetVolume(float volume)
 	{
-		this.volume = volume;
 	}
 
 	public void Dispose()

@@ -9,29 +9,13 @@ public class NativeSoundPlayer : MonoBehaviour
 
 	public void Play(string path, bool loop, float volume)
 	{
-		Stop();
-		nso = new NativeSoundObject();
-		if (!nso.Prepare(path, loop, volume))
-		{
-			nso.Dispose();
-			nso = null;
-			return;
-		}
-		nso.Play();
-	}
-
-	public void Stop()
-	{
 		if (nso != null)
 		{
 			nso.Stop();
 			nso.Dispose();
-			nso = null;
 		}
-	}
-
-	void OnDestroy()
-	{
-		Stop();
+		nso = new NativeSoundObject();
+		nso.Prepare(path, loop, volume);
+		nso.Play();
 	}
 }

@@ -2,22 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// Bridge to the notification part of the game's Java plugin: remote (push) registration and
-/// local notifications. Off Android nothing is called.
+/// local notifications.
 /// </summary>
 public static class NotificationHandler
 {
 	private const string pluginClassName = "com.valvanor.nativelib.NotificationHandler";
 
-	private static string token;
-
 	private static void Call(string method, params object[] args)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		using (var plugin = new AndroidJavaClass(pluginClassName))
 		{
-			using (var plugin = new AndroidJavaClass(pluginClassName))
-			{
-				plugin.CallStatic(method, args);
-			}
+			plugin.CallStatic(method, args);
 		}
 	}
 
@@ -28,14 +23,10 @@ public static class NotificationHandler
 	{
 		get
 		{
-			if (token == null && Application.platform == RuntimePlatform.Android)
+			using (var plugin = new AndroidJavaClass(pluginClassName))
 			{
-				using (var plugin = new AndroidJavaClass(pluginClassName))
-				{
-					token = plugin.CallStatic<string>("getDeviceToken");
-				}
+				return plugin.CallStatic<string>("getDeviceToken");
 			}
-			return token;
 		}
 	}
 
@@ -51,7 +42,6 @@ public static class NotificationHandler
 
 	public static void UnregisterRemoteNotification()
 	{
-		token = null;
 		Call("unregisterRemoteNotification");
 	}
 

@@ -54,7 +54,6 @@ public class PlayerDataScript
 	/// </summary>
 	public enum PartsPowerUpCategory
 	{
-		None = -1,
 		All = 0,
 		Engine = (int)JalvoDex.Protocol.PartsSlotType.Engine,
 		Transmission = (int)JalvoDex.Protocol.PartsSlotType.Transmission,
@@ -78,10 +77,6 @@ public class PlayerDataScript
 
 	/// 所持車両(have_idがキー)
 	private Dictionary<int, Car> haveCars = new Dictionary<int, Car>();
-
-	public PlayerDataScript()
-	{
-	}
 
 	/// マイカーのhave_id、基本情報が無ければ-1
 	public int myCarHaveId
@@ -177,13 +172,13 @@ public class PlayerDataScript
 	{
 		var list = new List<Car>();
 		var baseCar = GetHaveCar(baseHaveId);
-		if (baseCar == null || baseCar.common == null)
+		if (baseCar == null)
 		{
 			return list.ToArray();
 		}
 		foreach (var car in haveCars.Values)
 		{
-			if (car.common == null || car.possession.have_id == baseHaveId)
+			if (car.possession.have_id == baseHaveId)
 			{
 				continue;
 			}

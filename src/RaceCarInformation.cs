@@ -54,7 +54,6 @@ public class RaceCarInformation : MonoBehaviour
 	public float nowNosePosRate;
 	public float nowOutRate;
 	public float nowDriftAngle;
-	public float nowSpeed;
 	public bool isCurveMode;
 
 	public float[] CheckPointTimes = new float[0];
@@ -96,7 +95,6 @@ public class RaceCarInformation : MonoBehaviour
 
 	public void JustPosIndicator_Init()
 	{
-		JustPosDataList.Clear();
 		if (path == null)
 		{
 			return;
@@ -119,16 +117,6 @@ public class RaceCarInformation : MonoBehaviour
 	{
 		nowRate = startRate;
 		nowNosePosRate = noseRate;
-		nowOutRate = 0f;
-		nowDriftAngle = 0f;
-		nowSpeed = 0f;
-		isCurveMode = false;
-		isGoal = false;
-		goalTime = 0f;
-		maxSpeed = 0f;
-		timeTo100 = 0f;
-		rocketStartResult = false;
-		nitroUseHistory.Clear();
 
 		List<float> rates = new List<float>();
 		if (path != null)
@@ -153,20 +141,12 @@ public class RaceCarInformation : MonoBehaviour
 		nowOutRate = outRate;
 		nowDriftAngle = driftAngle;
 		this.isCurveMode = isCurveMode;
-		nowSpeed = speed;
 
 		for (int i = 0; i < checkPointRates.Length; ++i)
 		{
 			if (CheckPointTimes[i] == 0f && noseRate >= checkPointRates[i])
 			{
 				CheckPointTimes[i] = raceTime;
-			}
-		}
-		foreach (JustPosData data in JustPosDataList)
-		{
-			if (data.passedTime == 0f && noseRate >= data.rate)
-			{
-				data.passedTime = raceTime;
 			}
 		}
 
@@ -187,12 +167,7 @@ public class RaceCarInformation : MonoBehaviour
 	public float GetCoursePositionRate()
 	{
 		float start = startPosRate;
-		float goal = goalPosRate;
-		if (goal <= start)
-		{
-			return 0f;
-		}
-		return Mathf.Clamp01((nowNosePosRate - start) / (goal - start));
+		return Mathf.Clamp01((nowNosePosRate - start) / (goalPosRate - start));
 	}
 
 	public float GetCourceLength()

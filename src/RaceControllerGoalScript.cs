@@ -8,35 +8,20 @@ using UnityEngine;
 /// </summary>
 public class RaceControllerGoalScript : RaceControllerComponent
 {
-	bool loading;
-
 	public override void OnEnable()
 	{
-		loading = false;
 		RaceCarInformation player = db.playerCar.GetComponent<RaceCarInformation>();
 		RaceCarInformation enemy = (db.enemyCar != null) ? db.enemyCar.GetComponent<RaceCarInformation>() : null;
 		bool isWin = enemy == null || !enemy.isGoal || player.goalTime <= enemy.goalTime;
 
 		SoundManager.Play(SoundManager.SoundID.SE_GOAL_PASS);
 		SoundManager.Play(isWin ? SoundManager.SoundID.JNG_GOAL_WIN : SoundManager.SoundID.JNG_GOAL_LOSE);
-		db.RaceUI.displaySteeringWheel(false);
-		db.RaceUI.displayButton(RaceUIScript.Button.Nitro, false);
-		db.RaceUI.displayNavigation(false);
 		db.RaceUI.displayGoal(isWin ? RaceUIScript.Goal.Win : RaceUIScript.Goal.Lose);
 
 		GARRIREXRacing.RaceResultParameter result = GARRIREXRacing.instance.raceResultParameter;
 		SetResult(result, player, isWin);
-		if (GARRIREXRacing.instance.debugParameters != null)
-		{
-			GARRIREXRacing.instance.debugParameters.lastPlayerGhostDataBase64 = result.ghostData;
-		}
 
-		GameObject obj = GARRIREXRacing.instance.gameObject;
-		foreach (ResultReqBase old in obj.GetComponents<ResultReqBase>())
-		{
-			Destroy(old);
-		}
-		ResultReqBase req = ResultRequestFactory.Create(obj, result.raceType);
+		ResultReqBase req = ResultRequestFactory.Create(GARRIREXRacing.instance.gameObject, result.raceType);
 		if (req != null)
 		{
 			req.RequestResult(result);
@@ -69,9 +54,8 @@ public class RaceControllerGoalScript : RaceControllerComponent
 
 	public override void Update()
 	{
-		if (!loading && !db.RaceUI.isGoalTween())
+		if (!db.RaceUI.isGoalTween())
 		{
-			loading = true;
 			Application.LoadLevel("OutGame");
 		}
 	}

@@ -50,34 +50,19 @@ public class RaceDatabase : MonoBehaviour
 	{
 		get
 		{
-			return GARRIREXRacing.instance != null && GARRIREXRacing.instance.nextRaceParameter != null
-				&& GARRIREXRacing.instance.nextRaceParameter.playerSide == GARRIREXRacing.NextRaceParameter.PlayerSide.Right;
+			return GARRIREXRacing.instance.nextRaceParameter.playerSide == GARRIREXRacing.NextRaceParameter.PlayerSide.Right;
 		}
 	}
 
 	static GameObject FindCar(string tag)
 	{
-		foreach (GameObject obj in GameObject.FindGameObjectsWithTag(tag))
-		{
-			if (obj.GetComponent<CarScript>() != null)
-			{
-				return obj;
-			}
-		}
-		return null;
+		GameObject[] cars = GameObject.FindGameObjectsWithTag(tag);
+		return (cars.Length > 0) ? cars[0] : null;
 	}
 
 	void Awake()
 	{
 		instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (instance == this)
-		{
-			instance = null;
-		}
 	}
 
 	void Update()

@@ -29,8 +29,4 @@ public class RaceParameter
 	public float courseOutBrake;
 	public float driftBrake;
 	public float rocketStartFailedNitroRate;
-
-	public RaceParameter()
-	{
-	}
 }

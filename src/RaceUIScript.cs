@@ -11,7 +11,6 @@ public class RaceUIScript : MonoBehaviour
 	public enum FadeLevel
 	{
 		BackStartGoal,
-		Front,
 	}
 
 	public enum Button

@@ -21,21 +21,11 @@ public class StageFactoryService : MonoBehaviour, IAsyncRequest<StageFactoryServ
 		public GameObject[] stageObjects;
 	}
 
-	protected class WorkContext
-	{
-		public RequestContext request;
-		public AssetBundleLoadService.RequestContext assetBundleRequest;
-	}
-
-	private List<WorkContext> requestList = new List<WorkContext>();
-
 	public void Request(RequestContext req, AsyncCallback<ResultContext> callback)
 	{
 		var result = new ResultContext();
-		var work = new WorkContext();
-		work.request = req;
-		work.assetBundleRequest = new AssetBundleLoadService.RequestContext();
-		var err = CarFactoryService.MakeLoadRequest(gameObject, MakeFileName(req.id), work.assetBundleRequest);
+		var loadRequest = new AssetBundleLoadService.RequestContext();
+		var err = CarFactoryService.MakeLoadRequest(gameObject, MakeFileName(req.id), loadRequest);
 		if (err != AsyncRequestError.Success) {
 			if (callback != null) {
 				callback(result, err);
@@ -43,12 +33,7 @@ public class StageFactoryService : MonoBehaviour, IAsyncRequest<StageFactoryServ
 			return;
 		}
 
-		requestList.Add(work);
-		GetComponent<AssetBundleLoadService>().Request(work.assetBundleRequest, (ret, loadErr) => {
-			// キャンセル済み
-			if (!requestList.Remove(work)) {
-				return;
-			}
+		GetComponent<AssetBundleLoadService>().Request(loadRequest, (ret, loadErr) => {
 			if (loadErr == AsyncRequestError.Success) {
 				result.stageObjects = InstantiateAll(ret.assetBundle);
 			}
@@ -56,17 +41,6 @@ public class StageFactoryService : MonoBehaviour, IAsyncRequest<StageFactoryServ
 				callback(result, loadErr);
 			}
 		});
-	}
-
-	/// Always true; a cancelled request never calls back.
-	public bool Cancel(RequestContext req)
-	{
-		WorkContext workToCancel = requestList.Find(w => w.request == req);
-		if (workToCancel != null) {
-			GetComponent<AssetBundleLoadService>().Cancel(workToCancel.assetBundleRequest);
-			requestList.Remove(workToCancel);
-		}
-		return true;
 	}
 
 	private GameObject[] InstantiateAll(AssetBundle bundle)

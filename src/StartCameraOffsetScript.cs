@@ -52,7 +52,7 @@ public class StartCameraOffsetScript : MonoBehaviour, IMonoBehaviorJsonSerializa
 			return;
 		}
 		time += Time.deltaTime;
-		float rate = (parameter.animationLength > 0f) ? Mathf.Clamp01(time / parameter.animationLength) : 1f;
+		float rate = Mathf.Clamp01(time / parameter.animationLength);
 		Vector3 offset = new Vector3(parameter.offset[0], parameter.offset[1], parameter.offset[2]);
 		transform.localPosition = startPosition + offset * (1f - rate);
 	}

@@ -13,11 +13,6 @@ public class TextListService : MonoBehaviour
 	/// </summary>
 	public AsyncRequestError lastLoadError { get; private set; }
 
-	void Awake()
-	{
-		lastLoadError = AsyncRequestError.None;
-	}
-
 	public void LoadText()
 	{
 		lastLoadError = AsyncRequestError.None;

@@ -34,35 +34,18 @@ public class UIManagerScript : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
-	// 同じIDに同じハンドラは一度だけ登録される
+	// IDごとにハンドラは一つ. 同じ登録の繰り返しは上書きになる
 	public void AddEventHandler(string eventID, Action<IDictionary<string, object>> handler)
 	{
-		Action<IDictionary<string, object>> handlers;
-		if (eventHandlers.TryGetValue(eventID, out handlers))
-		{
-			if (Array.IndexOf(handlers.GetInvocationList(), handler) >= 0)
-			{
-				return;
-			}
-			handler = handlers + handler;
-		}
 		eventHandlers[eventID] = handler;
 	}
 
 	public void RemoveEventHandler(string eventID, Action<IDictionary<string, object>> handler)
 	{
-		Action<IDictionary<string, object>> handlers;
-		if (eventHandlers.TryGetValue(eventID, out handlers))
+		Action<IDictionary<string, object>> current;
+		if (eventHandlers.TryGetValue(eventID, out current) && current == handler)
 		{
-			handlers -= handler;
-			if (handlers == null)
-			{
-				eventHandlers.Remove(eventID);
-			}
-			else
-			{
-				eventHandlers[eventID] = handlers;
-			}
+			eventHandlers.Remove(eventID);
 		}
 	}
 
@@ -85,14 +68,14 @@ public class UIManagerScript : MonoBehaviour
 			return;
 		}
 
-		Action<IDictionary<string, object>> handlers;
-		if (!eventHandlers.TryGetValue(pageMessage.eventID, out handlers))
+		Action<IDictionary<string, object>> handler;
+		if (!eventHandlers.TryGetValue(pageMessage.eventID, out handler))
 		{
 			RaiseError(WebViewErrorCode.WebViewEventNotFound);
 			return;
 		}
 
-		handlers(pageMessage.args ?? new Dictionary<string, object>());
+		handler(pageMessage.args ?? new Dictionary<string, object>());
 	}
 
 	public void RaiseError(WebViewErrorCode code)

@@ -21,33 +21,28 @@ public static class UtilValsarel
 
 	/// <summary>
 	/// The first object named name in root's tree (root included, inactive objects too), depth
-	/// first. By default the name must match exactly.
+	/// first. Every caller passes false for the flags, whose meaning the callers do not tell.
 	/// </summary>
-	public static GameObject FindPartByName(GameObject root, string name, bool ignoreCase = false, bool partialMatch = false, bool activeOnly = false)
+	public static GameObject FindPartByName(GameObject root, string name, bool flag1 = false, bool flag2 = false, bool flag3 = false)
 	{
-		Transform found = FindPart(root.transform, name, ignoreCase, partialMatch, activeOnly);
+		Transform found = FindPartTransformByName(root, name);
 		return (found != null) ? found.gameObject : null;
 	}
 
 	public static Transform FindPartTransformByName(GameObject root, string name)
 	{
-		return FindPart(root.transform, name, false, false, false);
+		return FindPart(root.transform, name);
 	}
 
-	private static Transform FindPart(Transform t, string name, bool ignoreCase, bool partialMatch, bool activeOnly)
+	private static Transform FindPart(Transform t, string name)
 	{
-		if (activeOnly && !t.gameObject.activeSelf)
-		{
-			return null;
-		}
-		var comparison = ignoreCase ? System.StringComparison.OrdinalIgnoreCase : System.StringComparison.Ordinal;
-		if (partialMatch ? t.name.IndexOf(name, comparison) >= 0 : string.Equals(t.name, name, comparison))
+		if (t.name == name)
 		{
 			return t;
 		}
 		for (int i = 0; i < t.childCount; i++)
 		{
-			Transform found = FindPart(t.GetChild(i), name, ignoreCase, partialMatch, activeOnly);
+			Transform found = FindPart(t.GetChild(i), name);
 			if (found != null)
 			{
 				return found;

@@ -6,7 +6,7 @@ public enum WebViewErrorCode
 {
 	None = 0,
 
-	// user registration (1002-1005 are shown without a title)
+	// user registration (1002-1005 go back to the page, not to the title)
 	UserRegistNicknameNotFound = 1000,
 	UserRegistNicknameInvalidCast,
 	UserRegistNicknameLengthZero,
@@ -170,7 +170,7 @@ public enum WebViewErrorCode
 	WeekMissionReadyDifficultyInvalidCast,
 	WeekMissionReadyDifficultyOverflow,
 
-	// state (shown with Retry/Cancel)
+	// story file check (Retry/Cancel)
 	StoryFileCheckError = 8000,
 
 	// the web view itself: a page message that is not {"eventID":..,"args":{..}}, an eventID with

@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// GET (or POST when a form is given) through WWW; the callback runs on the main thread when the
-/// download is done. A plain file path is read as a file URL.
+/// GET through WWW; the callback runs on the main thread when the download is done. A plain file
+/// path is read as a file URL.
 /// </summary>
 public class WwwRequestService : MonoBehaviour, IAsyncRequest<WwwRequestService.RequestContext, WwwRequestService.ResultContext>
 {
@@ -31,7 +31,7 @@ public class WwwRequestService : MonoBehaviour, IAsyncRequest<WwwRequestService.
 			url = "file://" + url;
 		}
 		var result = new ResultContext();
-		result.www = (req.form == null) ? new WWW(url) : new WWW(url, req.form);
+		result.www = new WWW(url);
 		yield return result.www;
 
 		AsyncRequestError err = string.IsNullOrEmpty(result.www.error) ? AsyncRequestError.Success : AsyncRequestError.WwwRequestFaild;

@@ -3,9 +3,6 @@ using CarDressUpsSetDressUp = JalvoDex.JsonSchema.Request.CarDressUpsSetDressUp;
 using SalesGetCarInfo = JalvoDex.JsonSchema.Response.SalesGetCarInfo;
 using Xunit;
 
-// The engine stand-in is one static world: no two tests may run at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class JsonTests
 {
     [Fact]

@@ -11,6 +11,9 @@ using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one static world: no two tests may run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // A run of the program as the Player runs it: its scenes, from Boot, against the stand-in server on
 // loopback, with the Player's device answering the native dialogs. The test classes derive from it.
 [Collection("EngineHost")]

@@ -17,7 +17,7 @@ namespace GameServerStandIn
         /// <summary>error_id answered by every game call while Maintenance is on (client code 10000 + id).</summary>
         public const int MaintenanceErrorId = 1502;
         /// <summary>error_ids of the rule failures (client code 10000 + id).</summary>
-        public const int ErrorSession = 100, ErrorBadRequest = 101, ErrorCoin = 102, ErrorMedal = 103, ErrorGold = 104,
+        public const int ErrorSession = 100, ErrorBadRequest = 101, ErrorCoin = 102, ErrorMedal = 103,
             ErrorItem = 105, ErrorLimit = 106, ErrorLogin = 110, ErrorNicknameLength = 201, ErrorNicknameWord = 202;
 
         readonly GameState state;
@@ -34,12 +34,6 @@ namespace GameServerStandIn
         /// <summary>"http://127.0.0.1:port/" once started.</summary>
         public string BaseUrl { get; private set; }
         public int Port { get; private set; }
-        /// <summary>For GARRIREXRacingServerPath.game.</summary>
-        public string GameUrl => BaseUrl + "game/";
-        /// <summary>For GARRIREXRacingServerPath.assetBundleBase (the client appends its sub folder and hashed names).</summary>
-        public string CdnUrl => BaseUrl + "cdn/";
-        /// <summary>For GARRIREXRacingServerPath.webViewBase (the client appends its sub folder).</summary>
-        public string WebViewUrl => BaseUrl + "web/";
         /// <summary>For GARRIREXRacingServerPath.maintenanceView.</summary>
         public string MaintenanceUrl => BaseUrl + "maintenance/";
 

@@ -58,7 +58,7 @@ namespace GameServerStandIn
     {
         public string UserId, Pass, Name, PlayerId;
         public int Language, Level = 1, Xp, Coin = 10000, Gold = 100, Medal = 10, Gasoline = 10, GasolineMax = 10;
-        public int MyCar, Avatar, TankL = 2, TankS = 3, Tickets = 1, WinStreak, PaymentNo = 1, NextId = 1;
+        public int MyCar, Avatar, TankL = 2, TankS = 3, Tickets = 1, WinStreak, NextId = 1;
         public bool CanTweet = true, CanFacebook = true;
         public DateTime GasolineAt;
         public float BestTime;
@@ -103,8 +103,6 @@ namespace GameServerStandIn
             new Rival("rival03", "340000003", "Ren", 8, 3001, 1),
         };
         static readonly (string Product, int Gold, int Jpy)[] GoldProducts = { ("gold_100", 100, 120), ("gold_550", 550, 600) };
-        // shop_item_pack_id -> (price in gold, item): 1 large gas tank, 2 small gas tank, 3 parts activate ticket.
-        static readonly (int Pack, int Price, string Item)[] ItemPacks = { (1, 30, "GasTankL"), (2, 15, "GasTankS"), (3, 50, "PartsTicket") };
 
         static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         readonly GameServer server;
@@ -132,8 +130,6 @@ namespace GameServerStandIn
             Add("users/get_base", m => WithCars(BaseJson(P)));
             Add("push_notification/register", m => new JsonObject());
             // cars
-            Add("user_cars/get_garage_cars", m => new JsonObject { ["cars"] = CarsJson(P.Garage), ["car_box_available"] = true });
-            Add("user_cars/set_mycar", SetMyCar);
             Add("user_cars/get_grade_up_car_info", m => new JsonObject { ["rarities"] = new JsonArray(
                 new[] { 1, 2, 3 }.Select(r => (JsonNode)new JsonObject { ["rarity"] = r, ["price"] = GradeUpPrice(r) }).ToArray()) });
             Add("user_cars/grade_up_car", GradeUp);
@@ -193,13 +189,9 @@ namespace GameServerStandIn
             Add("shops/get_golds_info", m => new JsonObject { ["golds"] = new JsonArray(GoldProducts.Select(g => (JsonNode)new JsonObject {
                 ["product_id"] = g.Product, ["gold"] = g.Gold, ["jpy"] = g.Jpy, ["can_buy"] = true }).ToArray()),
                 ["monthly_limit"] = 0, ["payment"] = 0 });
-            Add("shops/before_buy_gold", m => { Product(S(m, "product_id")); return new JsonObject { ["payload"] = NewId() }; });
             Add("shops/buy_gold", BuyGold);
             Add("shops/verify_buy_gold", VerifyBuyGold);
             Add("shops/verify_after_buy_gold", m => new JsonObject { ["result"] = P.AfterIds.Remove(S(m, "request_id") ?? "") ? 1 : 2 });
-            Add("shops/get_items_info", m => new JsonObject { ["gold"] = P.Gold, ["payment_no"] = P.PaymentNo,
-                ["items"] = new JsonArray(ItemPacks.Select(i => (JsonNode)new JsonObject { ["shop_item_pack_id"] = i.Pack, ["item"] = i.Item, ["price"] = i.Price }).ToArray()) });
-            Add("shops/buy_item2", BuyItem);
         }
 
         Player P => current ?? throw new RuleError(GameServer.ErrorSession);
@@ -334,13 +326,6 @@ namespace GameServerStandIn
 
         // ---- cars ----
 
-        JsonObject SetMyCar(JsonObject m)
-        {
-            var c = GarageCar(I(m, "have_id"));
-            P.MyCar = c.HaveId;
-            return new JsonObject { ["mycar"] = CarJson(c) };
-        }
-
         static int GradeUpPrice(int rarity) => 1000 * rarity * rarity;
 
         JsonObject GradeUp(JsonObject m)
@@ -348,7 +333,7 @@ namespace GameServerStandIn
             var b = GarageCar(I(m, "base_car_have_id"));
             var mat = GarageCar(I(m, "material_car_have_id"));
             if (b == mat || b.M.GradeUp == 0 || mat.M.Id != b.M.Material) throw new RuleError(GameServer.ErrorBadRequest);
-            Pay(GradeUpPrice(b.M.Rarity), 0, 0);
+            Pay(GradeUpPrice(b.M.Rarity), 0);
             bool wasMy = P.MyCar == b.HaveId || P.MyCar == mat.HaveId;
             RemoveCar(b);
             RemoveCar(mat);
@@ -392,7 +377,7 @@ namespace GameServerStandIn
             var bought = Ints(m, "car_ids").Select(id => Cars.FirstOrDefault(c => c.Id == id && c.BuyMedal > 0) ?? throw new RuleError(GameServer.ErrorBadRequest)).ToList();
             if (bought.Count == 0) throw new RuleError(GameServer.ErrorBadRequest);
             if (P.Garage.Count + bought.Count > GarageLimit) throw new RuleError(GameServer.ErrorLimit);
-            Pay(0, bought.Sum(c => c.BuyMedal), 0);
+            Pay(0, bought.Sum(c => c.BuyMedal));
             foreach (var c in bought) P.Garage.Add(NewCar(P, c));
             return new JsonObject { ["medal"] = P.Medal, ["have_cars_num"] = P.Garage.Count, ["have_cars_limit"] = GarageLimit, ["cars"] = CarsJson(P.Garage) };
         }
@@ -475,7 +460,7 @@ namespace GameServerStandIn
             var b = FindPart(I(m, "base_parts_have_id"));
             var mats = Ints(m, "material_parts_have_ids").Select(FindPart).Distinct().ToList();
             if (mats.Count == 0 || mats.Contains(b) || b.Level >= b.M.MaxLevel) throw new RuleError(GameServer.ErrorBadRequest);
-            Pay(PartsCost * mats.Count, 0, 0);
+            Pay(PartsCost * mats.Count, 0);
             foreach (var x in mats)
             {
                 b.KyokaDo += 10 * x.M.Rarity * x.Level;
@@ -752,26 +737,14 @@ namespace GameServerStandIn
                 ["buy_gold"] = product.Gold, ["buy_jpy"] = product.Jpy, ["after_request_id"] = after };
         }
 
-        JsonObject BuyItem(JsonObject m)
-        {
-            var pack = ItemPacks.FirstOrDefault(i => i.Pack == I(m, "shop_item_pack_id"));
-            if (pack.Item == null || I(m, "payment_no") != P.PaymentNo) throw new RuleError(GameServer.ErrorBadRequest);
-            Pay(0, 0, pack.Price);
-            P.PaymentNo++;
-            if (pack.Item == "GasTankL") P.TankL++; else if (pack.Item == "GasTankS") P.TankS++; else P.Tickets++;
-            return new JsonObject { ["_GOLD"] = P.Gold };
-        }
-
         // ---- player helpers ----
 
-        void Pay(int coin, int medal, int gold)
+        void Pay(int coin, int medal)
         {
             if (P.Coin < coin) throw new RuleError(GameServer.ErrorCoin);
             if (P.Medal < medal) throw new RuleError(GameServer.ErrorMedal);
-            if (P.Gold < gold) throw new RuleError(GameServer.ErrorGold);
             P.Coin -= coin;
             P.Medal -= medal;
-            P.Gold -= gold;
         }
 
         Car MyCar() => P.Garage.FirstOrDefault(c => c.HaveId == P.MyCar) ?? throw new RuleError(GameServer.ErrorBadRequest);

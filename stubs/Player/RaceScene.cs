@@ -51,9 +51,9 @@ public static partial class PlayerScenes
 		root.SetActive(false);
 		var sources = Child(root, "sources");
 		int n = 1;
-		foreach (var name in new[] { "SE{0:00}_SIGNAl_COUNTDOWN", "SE{0:00}_SIGNAL_START", "SE{0:00}_SLOW_MODE", "SE{0:00}_DRIFT_GOOD",
-			"SE{0:00}_DRIFT_EXCELENT", "SE{0:00}_DRIFT_ULTIMATE", "SE{0:00}_COUNT_UP_LOOP", "SE{0:00}_GOAL_PASS", "SE{0:00}_NEXT",
-			"JNG{0:00}_GOAL_WIN", "JNG{0:00}_GOAL_LOSE", "JNG{0:00}_LEVELUP" })
+		foreach (var name in new[] { "SE{0:00}_SIGNAl_COUNTDOWN", "SE{0:00}_SIGNAL_START", "SE{0:00}_DRIFT_GOOD",
+			"SE{0:00}_DRIFT_EXCELENT", "SE{0:00}_DRIFT_ULTIMATE", "SE{0:00}_GOAL_PASS", "SE{0:00}_NEXT",
+			"JNG{0:00}_GOAL_WIN", "JNG{0:00}_GOAL_LOSE" })
 			sources.AddComponent<AudioSource>().clip = new AudioClip { name = string.Format(name, n++) };
 		foreach (var name in new[] { "SE_ENGINE_1P", "SE_ENGINE_2P", "SE_ROCKET_START", "SE_DRIFT_SKID_1P", "SE_DRIFT_SKID_2P",
 			"SE_NITRO_LOOP", "SE_NITRO_ON_3D" })

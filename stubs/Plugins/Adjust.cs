@@ -9,7 +9,7 @@ namespace com.adjust.sdk
     public class AdjustUtil
     {
         public enum AdjustEnvironment { Sandbox, Production }
-        public enum LogLevel { Verbose = 1, Debug, Info, Warn, Error, Assert }
+        public enum LogLevel { Info }
     }
 }
 

@@ -1,47 +1,14 @@
-// Stand-in for MiniJSON (the single-file Unity JSON helper): Dictionary<string,object>, List<object>, long, double, string, bool, null.
+// Stand-in for MiniJSON (the single-file Unity JSON helper): Serialize of dictionaries, lists and plain values.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using System.Text.Json;
 
 namespace MiniJSON
 {
     public static class Json
     {
-        /// <summary>Parses JSON; objects become Dictionary&lt;string,object&gt;, arrays List&lt;object&gt;,
-        /// integers long, other numbers double. Returns null for null or malformed input.</summary>
-        public static object Deserialize(string json)
-        {
-            if (json == null) return null;
-            try
-            {
-                using (var doc = JsonDocument.Parse(json)) return Convert(doc.RootElement);
-            }
-            catch (JsonException) { return null; }
-        }
-
-        static object Convert(JsonElement e)
-        {
-            switch (e.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    var d = new Dictionary<string, object>();
-                    foreach (var p in e.EnumerateObject()) d[p.Name] = Convert(p.Value);
-                    return d;
-                case JsonValueKind.Array:
-                    var l = new List<object>();
-                    foreach (var i in e.EnumerateArray()) l.Add(Convert(i));
-                    return l;
-                case JsonValueKind.String: return e.GetString();
-                case JsonValueKind.Number: return e.TryGetInt64(out long n) ? (object)n : e.GetDouble();
-                case JsonValueKind.True: return true;
-                case JsonValueKind.False: return false;
-                default: return null;
-            }
-        }
-
         /// <summary>Writes dictionaries as objects, lists as arrays, numbers invariantly; anything else as its ToString() string.</summary>
         public static string Serialize(object obj)
         {

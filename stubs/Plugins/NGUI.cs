@@ -46,28 +46,17 @@ public class UIRoot : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
     public float cellHeight = 200f;
     public bool repositionNow { get; set; }
 }
 
 public class UIButtonMessage : MonoBehaviour
 {
-    public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+    public enum Trigger { OnRelease }
 
     public GameObject target;
     public string functionName;
-    public Trigger trigger = Trigger.OnClick;
-
-    // NGUI's input sends these by name to the pressed object; a test or the Player may do the same.
-    void OnClick() { if (trigger == Trigger.OnClick) Send(); }
-    void OnPress(bool isPressed) { if (isPressed ? trigger == Trigger.OnPress : trigger == Trigger.OnRelease) Send(); }
-
-    void Send()
-    {
-        if (string.IsNullOrEmpty(functionName)) return;
-        (target != null ? target : gameObject).SendMessage(functionName);
-    }
+    public Trigger trigger;
 }
 
 /// <summary>Tweens finish at once: playing forward sets the end value, backward the start value.</summary>

@@ -12,19 +12,16 @@ public class WebViewObject : MonoBehaviour
     /// <summary>The web view that was Init'ed last.</summary>
     public static WebViewObject Current { get; private set; }
 
-    Action<string> callback, onError, onLoaded;
+    Action<string> callback, onLoaded;
     int pendingLoads;
     bool visible;
-    bool transparent;
-    int marginLeft, marginTop, marginRight, marginBottom;
 
     public bool IsLoading => pendingLoads > 0;
     public string Url { get; private set; }
 
     public void Init(Action<string> cb, bool transparent = false, Action<string> err = null, Action<string> ld = null)
     {
-        callback = cb; onError = err; onLoaded = ld;
-        this.transparent = transparent;
+        callback = cb; onLoaded = ld;
         Current = this;
     }
 
@@ -47,10 +44,10 @@ public class WebViewObject : MonoBehaviour
     /// <summary>What the page does to talk to the game: the message reaches the callback given to Init.</summary>
     public void CallFromJS(string message) { callback?.Invoke(message); }
 
-    public void SetMargins(int left, int top, int right, int bottom) { marginLeft = left; marginTop = top; marginRight = right; marginBottom = bottom; }
+    public void SetMargins(int left, int top, int right, int bottom) { }
     public void SetVisibility(bool v) { visible = v; }
     public bool GetVisibility() { return visible; }
-    public void SetTransparent(bool t) { transparent = t; }
+    public void SetTransparent(bool t) { }
 
     void OnDestroy() { if (Current == this) Current = null; }
 

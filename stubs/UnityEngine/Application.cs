@@ -24,7 +24,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform => EngineHost.Platform;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static bool isEditor => false;
         public static bool isPlaying => true;
@@ -39,11 +39,7 @@ namespace UnityEngine
         // The scene switch happens at the end of the frame (EngineHost.Step).
         public static void LoadLevel(string name) => EngineCore.pendingLevel = name;
 
-        public static void OpenURL(string url)
-        {
-            EngineCore.openedUrls.Add(url);
-            Console.WriteLine("app> open " + url);
-        }
+        public static void OpenURL(string url) => Console.WriteLine("app> open " + url);
     }
 
     public static class Time

@@ -15,19 +15,7 @@ namespace UnityEngine
         // Device side of AndroidJavaClass.CallStatic: (className, method, args) -> result.
         public static Func<string, string, object[], object> AndroidStaticCall { get; set; }
 
-        // Receives exceptions thrown by scripts (where, exception); when null they are printed to stderr
-        // and the frame goes on, as in Unity. A handler may rethrow to stop Step.
-        public static Action<string, Exception> ScriptException { get; set; }
-
-        public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
-
-        // How long a frame waits for WWW requests started in earlier frames, so runs do not depend on network speed.
-        public static int NetworkWaitMilliseconds { get; set; } = 30000;
-
-        public static IReadOnlyList<string> OpenedUrls => EngineCore.openedUrls;
-
         public static void RegisterScene(string name, Action build) => EngineCore.RegisterScene(name, build);
-        public static void ClearScenes() => EngineCore.ClearScenes();
 
         public static void Step() => EngineCore.Step();
 
@@ -77,14 +65,13 @@ namespace UnityEngine
 
         // True from a queued touch until a pass after the one that took it.
         public static bool GuiTouchPending => GuiPass.TouchPending;
-
-        public static GameObject[] GetRootObjects() =>
-            EngineCore.SceneObjects().Where(o => o.tr.parentTr == null).ToArray();
     }
 
     internal static class EngineCore
     {
         internal const int RandomSeed = 20140401;
+        // How long a frame waits for WWW requests started in earlier frames, so runs do not depend on network speed.
+        const int NetworkWaitMilliseconds = 30000;
         static readonly Assembly ours = typeof(EngineCore).Assembly;
 
         static readonly List<GameObject> sceneObjects = new List<GameObject>();
@@ -95,7 +82,6 @@ namespace UnityEngine
         internal static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<string> sceneOrder = new List<string>();
-        internal static readonly List<string> openedUrls = new List<string>();
         internal static string pendingLevel, loadedLevelName = "";
         static string dataFolder;
 
@@ -120,12 +106,9 @@ namespace UnityEngine
 
         internal static void LogWarning(string message) => Console.Error.WriteLine("[engine] " + message);
 
-        internal static void ReportException(string where, Exception e)
-        {
-            var h = EngineHost.ScriptException;
-            if (h != null) h(where, e);
-            else Console.Error.WriteLine("[engine] exception in " + where + ": " + e);
-        }
+        // Exceptions thrown by scripts are printed and the frame goes on, as in Unity.
+        internal static void ReportException(string where, Exception e) =>
+            Console.Error.WriteLine("[engine] exception in " + where + ": " + e);
 
         // ---------- scenes and frames
 
@@ -133,12 +116,6 @@ namespace UnityEngine
         {
             if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
             scenes[name] = build;
-        }
-
-        internal static void ClearScenes()
-        {
-            scenes.Clear();
-            sceneOrder.Clear();
         }
 
         // Order: posted actions, finished WWWs, pending Starts, Update, coroutines, LateUpdate, OnGUI,
@@ -227,12 +204,10 @@ namespace UnityEngine
             while (posted.TryDequeue(out _)) { }
             pendingLevel = null;
             loadedLevelName = "";
-            openedUrls.Clear();
             Time.frames = 0;
             Time.elapsed = 0;
             Time.timeScale = 1f;
             Random.Reseed();
-            Social.ResetPlatform();
             GUI.enabled = true;
             GuiPass.Reset();
             RenderTexture.active = null;
@@ -247,7 +222,7 @@ namespace UnityEngine
             var waiting = snap.Where(w => w.task != null && !w.task.IsCompleted).Select(w => (Task)w.task).ToArray();
             if (waiting.Length > 0)
             {
-                try { Task.WaitAll(waiting, EngineHost.NetworkWaitMilliseconds); }
+                try { Task.WaitAll(waiting, NetworkWaitMilliseconds); }
                 catch (AggregateException) { }
             }
             foreach (var w in snap)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity 4 engine API (UnityEngine.SocialPlatforms, UnityEngine.Social): a local platform that never signs in.
+// Stand-in for the Unity 4 engine API (UnityEngine.SocialPlatforms, UnityEngine.Social): the calls go to the active platform.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -23,12 +23,10 @@ namespace UnityEngine.SocialPlatforms
 
 namespace UnityEngine
 {
-    // Forwards to Active, which a plugin stand-in may replace; the default answers on the next frame.
+    // Forwards to Active, the platform a plugin stand-in activates.
     public static class Social
     {
-        static ISocialPlatform active;
-
-        public static ISocialPlatform Active { get => active ??= new LocalSocialPlatform(); set => active = value; }
+        public static ISocialPlatform Active { get; set; }
         public static ILocalUser localUser => Active.localUser;
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) =>
@@ -36,23 +34,5 @@ namespace UnityEngine
         public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) =>
             Active.LoadAchievementDescriptions(callback);
         public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
-
-        internal static void ResetPlatform() => active = null;
-    }
-
-    sealed class LocalSocialPlatform : ISocialPlatform, ILocalUser
-    {
-        public ILocalUser localUser => this;
-        public bool authenticated => false;
-        public void Authenticate(Action<bool> callback) { if (callback != null) EngineHost.Post(() => callback(false)); }
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            if (callback != null) EngineHost.Post(() => callback(false));
-        }
-        public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
-        {
-            if (callback != null) EngineHost.Post(() => callback(new IAchievementDescription[0]));
-        }
-        public void ShowAchievementsUI() { }
     }
 }

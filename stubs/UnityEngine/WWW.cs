@@ -40,12 +40,9 @@ namespace UnityEngine
         AssetBundle bundle;
         bool bundleTried;
 
-        public WWW(string url) : this(url, null, null, null) { }
+        public WWW(string url) : this(url, null, null) { }
 
-        // POST of the form's fields (application/x-www-form-urlencoded).
-        public WWW(string url, WWWForm form) : this(url, null, null, form) { }
-
-        WWW(string url, string readFrom, string cacheFile, WWWForm form = null)
+        WWW(string url, string readFrom, string cacheFile)
         {
             this.url = url;
             this.cacheFile = cacheFile;
@@ -54,7 +51,7 @@ namespace UnityEngine
             if (source != null && (source.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || source.StartsWith("https://", StringComparison.OrdinalIgnoreCase)))
             {
                 cts = new CancellationTokenSource();
-                task = Fetch(source, form, cts.Token);
+                task = Fetch(source, cts.Token);
             }
             else local = ReadLocal(source);
             EngineCore.pendingWww.Add(this);
@@ -101,8 +98,8 @@ namespace UnityEngine
         {
             if (!Caching.enabled) return new WWW(url);
             string cached = Caching.PathFor(url, version);
-            if (File.Exists(cached)) return new WWW(url, cached, null, null);
-            return new WWW(url, null, cached, null);
+            if (File.Exists(cached)) return new WWW(url, cached, null);
+            return new WWW(url, null, cached);
         }
 
         internal bool IsReadyToPublish => local != null || (task != null && task.IsCompleted);
@@ -123,13 +120,11 @@ namespace UnityEngine
             return Encoding.UTF8.GetString(b, start, b.Length - start);
         }
 
-        static async Task<Result> Fetch(string url, WWWForm form, CancellationToken ct)
+        static async Task<Result> Fetch(string url, CancellationToken ct)
         {
             try
             {
-                using var resp = form == null
-                    ? await http.GetAsync(url, ct).ConfigureAwait(false)
-                    : await http.PostAsync(url, new FormUrlEncodedContent(form.fields), ct).ConfigureAwait(false);
+                using var resp = await http.GetAsync(url, ct).ConfigureAwait(false);
                 var body = await resp.Content.ReadAsByteArrayAsync(ct).ConfigureAwait(false);
                 var h = new Dictionary<string, string>();
                 foreach (var kv in resp.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
@@ -185,11 +180,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WWWForm
-    {
-        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-    }
+    public sealed class WWWForm { }
 
     public class TextAsset : Object
     {

@@ -285,13 +285,8 @@ namespace ViewJson
 			public bool is_recieved;
 		}
 
-		/// <summary>What WebController.SetupStoryScenario hands the story section.</summary>
 		public class StoryScenarioStart
 		{
-			public string mode;
-			public string scenario_id;
-			public string race_type;
-			public bool is_win;
 		}
 
 		public class InputInvitationCodeResultClientDummy

@@ -13,7 +13,6 @@ namespace JsonFx.Json
         public abstract object ReadJson(Type type, Dictionary<string, object> value);
 
         public float CastFloat(object o) { return o == null ? 0f : Convert.ToSingle(o, CultureInfo.InvariantCulture); }
-        public double CastDouble(object o) { return o == null ? 0d : Convert.ToDouble(o, CultureInfo.InvariantCulture); }
     }
 
     public class JsonSerializationException : InvalidOperationException

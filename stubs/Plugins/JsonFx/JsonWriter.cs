@@ -17,7 +17,7 @@ namespace JsonFx.Json
     {
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         readonly TextWriter writer;
-        JsonWriterSettings settings;
+        readonly JsonWriterSettings settings;
         int depth;
 
         public JsonWriter(Stream output) : this(output, new JsonWriterSettings()) { }
@@ -37,7 +37,6 @@ namespace JsonFx.Json
         }
 
         public TextWriter TextWriter => writer;
-        public JsonWriterSettings Settings { get => settings; set => settings = value ?? new JsonWriterSettings(); }
 
         /// <summary>Writes any value as JSON (null as the null literal).</summary>
         public void Write(object value)
@@ -94,11 +93,6 @@ namespace JsonFx.Json
                     return;
                 case decimal m: writer.Write(m.ToString(Inv)); return;
                 case DateTime dt: Write(dt.ToString("o", Inv)); return;
-                case DateTimeOffset dto: Write(dto.ToString("o", Inv)); return;
-                case Guid g: Write(g.ToString("D")); return;
-                case TimeSpan ts: Write(ts.ToString("c", Inv)); return;
-                case Uri u: Write(u.ToString()); return;
-                case Version v: Write(v.ToString()); return;
             }
             if (type.IsPrimitive) { writer.Write(((IFormattable)value).ToString(null, Inv)); return; }
             if (value is IDictionary dict) { WriteDictionary(dict); return; }

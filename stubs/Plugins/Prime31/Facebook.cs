@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Facebook plugin (FacebookAndroid, FacebookiOS, Prime31.FacebookManager, Prime31.Facebook): never signed in, every login/share/graph call fails on the next frame; app events are recorded.
+// Stand-in for the Prime31 Facebook plugin (FacebookAndroid, Prime31.FacebookManager, Prime31.Facebook): never signed in, every login/share/graph call fails on the next frame; app events are recorded.
 using System;
 using System.Collections.Generic;
 using Prime31;
@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Prime31
 {
-    public enum FacebookSessionDefaultAudience { None, OnlyMe, Friends, Everyone }
+    public enum FacebookSessionDefaultAudience { Everyone }
 
     /// <summary>Events the Facebook plugin raises on the main thread.</summary>
     public static class FacebookManager
@@ -70,10 +70,4 @@ public static class FacebookAndroid
         if (parameters != null) line += " {" + string.Join(", ", System.Linq.Enumerable.Select(parameters, p => p.Key + "=" + p.Value)) + "}";
         LoggedEvents.Add(line);
     }
-}
-
-public static class FacebookiOS
-{
-    public static void logEvent(string eventName, Dictionary<string, object> parameters = null) { }
-    public static void logEvent(string eventName, double valueToSum, Dictionary<string, object> parameters = null) { }
 }

@@ -102,7 +102,7 @@ public static class GoogleIABManager
 
 public class GooglePurchase
 {
-    public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+    public enum GooglePurchaseState { Purchased }
 
     public string productId { get; set; }
     public GooglePurchaseState purchaseState { get; set; }

@@ -13,14 +13,12 @@ namespace Prime31
     public class P31Error
     {
         public string message;
-        public int code;
 
-        public P31Error() { }
-        public P31Error(string message, int code = -1) { this.message = message; this.code = code; }
-        public override string ToString() { return "P31Error(" + code + "): " + message; }
+        public P31Error(string message) { this.message = message; }
+        public override string ToString() { return "P31Error: " + message; }
     }
 
-    public enum HTTPVerb { GET, POST, PUT, DELETE }
+    public enum HTTPVerb { GET }
 
     public static class Utils
     {
