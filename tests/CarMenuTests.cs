@@ -168,4 +168,16 @@ public class CarMenuTests : PlayerSession
 		EngineHost.RunUntil(() => false, 30);
 		Assert.Empty(device.Dialogs);
 	}
+
+	[Fact]
+	public void MissingHaveIdOpensItsDialog()
+	{
+		OpenGarage();
+		Next("OnCarGradeUpBaseCarList");
+
+		Page("OnCarGradeUpSelectBaseCar");
+
+		Assert.Equal(ErrorText(20000 + (int)WebViewErrorCode.CarGradeUpBaseHaveIdNotFound), AnswerDialog());
+		Assert.True(RunUntil(() => WebViewObject.History.Last() == TitlePage));
+	}
 }
