@@ -43,11 +43,9 @@ public class HCWeekMissionScript : htmlBattleControllerBase
             codes.Overflow    = WebViewErrorCode.WeekMissionReadyDifficultyOverflow;
             difficulty = ParseInt(args, "difficulty", codes);
 
-            // mission_id is parsed with the difficulty error codes, so a bad mission_id is
-            // reported as a difficulty error.
-            codes.KeyNotFound = WebViewErrorCode.WeekMissionReadyDifficultyNotFound;
-            codes.InvalidCast = WebViewErrorCode.WeekMissionReadyDifficultyInvalidCast;
-            codes.Overflow    = WebViewErrorCode.WeekMissionReadyDifficultyOverflow;
+            codes.KeyNotFound = WebViewErrorCode.WeekMissionReadyMissionIdNotFound;
+            codes.InvalidCast = WebViewErrorCode.WeekMissionReadyMissionIdInvalidCast;
+            codes.Overflow    = WebViewErrorCode.WeekMissionReadyMissionIdOverflow;
             missionId = ParseInt(args, "mission_id", codes);
         }
         catch (Exception)

@@ -169,6 +169,9 @@ public enum WebViewErrorCode
 	WeekMissionReadyDifficultyNotFound,
 	WeekMissionReadyDifficultyInvalidCast,
 	WeekMissionReadyDifficultyOverflow,
+	WeekMissionReadyMissionIdNotFound,
+	WeekMissionReadyMissionIdInvalidCast,
+	WeekMissionReadyMissionIdOverflow,
 
 	// story file check (Retry/Cancel)
 	StoryFileCheckError = 8000,

@@ -70,6 +70,18 @@ public class RaceTests : PlayerSession
 	}
 
 	[Fact]
+	public void WeekMissionReadyWithoutMissionIdShowsItsOwnCode()
+	{
+		StartRegistered();
+
+		Page("OnWeekMissionReady", "{\"scene\":\"Battle\",\"week_index\":0,\"day_of_week\":1,\"difficulty\":1}");
+
+		Assert.True(RunUntil(() => device.Dialogs.Count > 0));
+		Assert.Contains((20000 + (int)WebViewErrorCode.WeekMissionReadyMissionIdNotFound).ToString("00000"), device.Dialogs[0].Title);
+		Assert.Null(GARRIREXRacing.instance.raceResultParameter);
+	}
+
+	[Fact]
 	public void ReadyStatusOtherThanZeroAnswersTheErrorPage()
 	{
 		StartRegistered();
