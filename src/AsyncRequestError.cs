@@ -77,10 +77,10 @@ public enum AsyncRequestError
 	GetStoryMissionMissionsInfoSerializeFailed = 714,
 
 	// Asset bundles
-	AssetBundleLoadFaild = 800,
+	AssetBundleLoadFaild = 305,
 	AssetBundleLoadFaildFromCache = 801,
 	AssetBundleLoadDownloadNotAssetBundle = 802,
-	AssetBundleLoadTimeout = 803,
+	AssetBundleLoadTimeout = 306,
 	AssetBundlePathServiceNotFound = 810,
 	AssetBundleVersionCheckFaild = 820,
 	AssetBundleVersionCheckNotFound = 821,

@@ -163,17 +163,15 @@ public class RaceTests : PlayerSession
 	}
 
 	[Fact]
-	public void FailedRaceStartCallIsRetriedByReloadingTheRace()
+	public void FailedStageDownloadShowsTheDialogAndRetryReloadsTheRace()
 	{
+		server.MissingFiles.Add("Stage1.unity3d");
 		StartRegistered();
 		VsBattle();
-		Assert.True(RunUntil(() => Application.loadedLevelName == "Race" && UI.enemyProfile != null));
-		string game = GARRIREXRacingServerPath.game;
-		GARRIREXRacingServerPath.game = "http://127.0.0.1:9/game/";
 
 		Assert.True(RunUntil(() => device.Dialogs.Count > 0));
 		Assert.Equal("Retry", device.Dialogs[0].Ok);
-		GARRIREXRacingServerPath.game = game;
+		server.MissingFiles.Clear();
 		Assert.True(device.Answer("1"));
 
 		UntilReady();

@@ -27,7 +27,9 @@ namespace GameServerStandIn
         const string VersionTableName = "version.json";
 
         readonly string root;
-        readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+        readonly Dictionary<string, (string name, byte[] data)> files = new Dictionary<string, (string, byte[])>();
+        /// <summary>File names answered as missing (a download that fails).</summary>
+        public readonly HashSet<string> Missing = new HashSet<string>();
 
         public GameCdn(string root)
         {
@@ -46,8 +48,8 @@ namespace GameServerStandIn
 
         void Add(string name, byte[] data)
         {
-            files[name] = data;
-            files[HashName(name)] = data;
+            files[name] = (name, data);
+            files[HashName(name)] = (name, data);
         }
 
         static byte[] Zip(string dir)
@@ -74,7 +76,7 @@ namespace GameServerStandIn
         public (byte[] data, string type)? Find(string path)
         {
             if (path.StartsWith("cdn/"))
-                return files.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out var data) ? (data, "application/octet-stream") : null;
+                return files.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out var f) && !Missing.Contains(f.name) ? (f.data, "application/octet-stream") : null;
             if (path.StartsWith("web/"))
             {
                 string rel = path.Substring(4);

@@ -41,6 +41,8 @@ namespace GameServerStandIn
         public bool Maintenance { get; set; }
         /// <summary>While on, every game call answers HTTP 503 (the server does not answer).</summary>
         public bool Paused { get; set; }
+        /// <summary>CDN file names answered 404 (a download that fails), e.g. "Stage1.unity3d".</summary>
+        public System.Collections.Generic.ISet<string> MissingFiles => cdn.Missing;
         /// <summary>Added to the server clock (server_time, gasoline recovery, parts activation).</summary>
         public TimeSpan ClockOffset { get; set; }
         /// <summary>ghost_data of the opponents in race ready answers; null: the opponent runs on AI.</summary>
