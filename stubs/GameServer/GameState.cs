@@ -436,12 +436,7 @@ namespace GameServerStandIn
             if (car.Slots[slot] == part) return new JsonObject { ["cars"] = new JsonArray(CarJson(car)) };
             if (from != null) Detach(part);
             if (car.Slots[slot] != null) Detach(car.Slots[slot]);
-            Settle(car);
-            if (car.AttachAt == null) car.AttachAt = now;
-            car.Slots[slot] = part;
-            part.Car = car;
-            part.SetDate = now;
-            part.Active = false;
+            Attach(car, slot, part);
             var cars = new JsonArray(CarJson(car));
             if (from != null && from != car) cars.Add(CarJson(from));
             return new JsonObject { ["cars"] = cars };
@@ -480,13 +475,7 @@ namespace GameServerStandIn
                 if (car.Slots[i] != null) continue;
                 var best = P.Parts.Where(p => p.Car == null && p.M.Type == Math.Min(SlotTypes[i], 6) && p.M.Size <= SlotSizes[i])
                     .OrderByDescending(p => Stat(p, p.M.Power) + Stat(p, p.M.Handling) + Stat(p, p.M.Dash) + Stat(p, p.M.Nitro)).FirstOrDefault();
-                if (best == null) continue;
-                Settle(car);
-                if (car.AttachAt == null) car.AttachAt = now;
-                car.Slots[i] = best;
-                best.Car = car;
-                best.SetDate = now;
-                best.Active = false;
+                if (best != null) Attach(car, i, best);
             }
             return new JsonObject { ["cars"] = CarsJson(P.Garage) };
         }
@@ -519,6 +508,17 @@ namespace GameServerStandIn
                 p.Active = true;
             }
             car.AttachAt = null;
+        }
+
+        // A part set into a slot starts activating after the parts already waiting on that car.
+        void Attach(Car car, int slot, Part p)
+        {
+            Settle(car);
+            if (car.AttachAt == null) car.AttachAt = now;
+            car.Slots[slot] = p;
+            p.Car = car;
+            p.SetDate = now;
+            p.Active = false;
         }
 
         void Detach(Part p)
