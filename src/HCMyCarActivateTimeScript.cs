@@ -29,6 +29,11 @@ public class HCMyCarActivateTimeScript : htmlControllerBase
 
 	private void Update()
 	{
+		// 残りのあるスロットがなければ計算しない
+		if (!this.slots.Exists(s => s.activateTime > 0))
+		{
+			return;
+		}
 		MyCarPartsActivateTimes times = ViewJson.Converter.GetMyCarPartsActivateTimes(GARRIREXRacing.instance.playerData);
 		if (times == null)
 		{
