@@ -159,6 +159,26 @@ public class WebController : MonoBehaviour
 		ChangeScene(startScene);
 		// HTML要求                             
 		LoadHtml(firstPage);
+		if (startScene == Scene.Result)
+		{
+			// The race's result request (the last one added) hands its answer or error to the loaded result page.
+			ResultReqBase[] requests = GARRIREXRacing.instance.gameObject.GetComponents<ResultReqBase>();
+			if (requests.Length > 0)
+			{
+				StartCoroutine(waitRaceResult(requests[requests.Length - 1]));
+			}
+		}
+	}
+
+	private IEnumerator waitRaceResult(ResultReqBase request)
+	{
+		yield return StartCoroutine(waitForWebViewLoadFinish(() => request.isStartPage = true));
+		while (request.ResponseResult == null)
+		{
+			yield return null;
+		}
+		NextPage(request.ResponseResult);
+		Destroy(request);
 	}
 
 	//------------------------------                                    

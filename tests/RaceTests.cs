@@ -205,11 +205,23 @@ public class RaceTests : PlayerSession
 		Assert.InRange(result.maxSpeed, 100f, 400f);
 		Assert.InRange(result.timeTo100, 0.5f, result.goalTime);
 		Assert.Equal(new CarGhostData(player).ExportBase64(), result.ghostData);
-		var request = GARRIREXRacing.instance.GetComponent<ResultReqVSBattle>();
-		Assert.True(RunUntil(() => request.ResponseResult != null));
+		Assert.True(RunUntil(() => LastJs.StartsWith("web> js PageTransition.Next({\"is_win\":" + (result.isWin ? "true" : "false"))));
 		var state = server.Snapshot();
 		Assert.Equal(coin + (result.isWin ? 300 : 100), (int)state["base"]["coin"]);
 		Assert.Equal((int)result.maxSpeed, (int)state["cars"][0]["possession"]["max_speed"]);
+	}
+
+	[Fact]
+	public void FailedResultCallShowsItsDialogOnTheResultPage()
+	{
+		StartRegistered();
+		VsBattle();
+		UntilReady();
+		server.Paused = true;
+
+		RaceToResultPage();
+		Assert.Equal(ErrorText((int)AsyncRequestError.HttpProtocolServiceUnavailable), AnswerDialog());
+		Assert.True(RunUntil(() => LastJs == "web> js PageTransition.Error();"));
 	}
 
 	[Fact]

@@ -65,7 +65,8 @@ public static partial class PlayerScenes
 	static bool raceRealTime;
 
 	// The device's touch screen on the race HUD: null for other lines, "" once touched, else what
-	// the line waits for. A finger held where a button is not shown yet presses it once it shows.
+	// the line waits for. A tap waits until its button is shown; a finger held where a button is
+	// not shown yet presses it once it shows.
 	public static string RaceLine(string line)
 	{
 		var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -76,6 +77,7 @@ public static partial class PlayerScenes
 		raceRealTime = true;
 		var ui = RaceDatabase.instance != null ? RaceDatabase.instance.RaceUI : null;
 		if (ui == null) return "no race is shown";
+		if (tap && !ui.isDisplayButton(button)) return "the " + button + " button is not shown";
 		if (tap) ui.Tap(button);
 		else if (parts[1] == "on") ui.Press(button);
 		else ui.Release(button);
