@@ -73,14 +73,18 @@ public class DebugScreenTests : PlayerSession
 	}
 
 	[Fact]
-	public void AchievementScreenAuthenticateEndsNotSignedIn()
+	public void AchievementScreenSignsInReportsProgressAndSignsOut()
 	{
 		Start("ValvanorAchievementTest");
 
 		Touch("click 認証");
-		EngineHost.Run(10);
+		Touch("click リスト");
+		Touch("click Placeholder(android.placeholder)");
+		Assert.True(RunUntil(() => GooglePlayGames.PlayGamesPlatform.Shown.LastOrDefault() == "achievement android.placeholder progress 100"));
+		Touch("click Return");
+		Touch("click サインアウト");
 
-		Assert.Equal(new[] { "[Button] 認証" }, EngineHost.GuiControls.Select(c => c.ToString()));
+		Assert.True(RunUntil(() => Shows("[Button] 認証")));
 		Assert.False(GARRIREXRacing.service.achievementService.authenticated);
 	}
 

@@ -32,6 +32,20 @@ public class ItemMenuTests : PlayerSession
 	}
 
 	[Fact]
+	public void TwitterAndFacebookPostsEachEarnGasoline()
+	{
+		StartRegistered();
+		server.SetGasoline(0);
+
+		Page("OnPostSocialNetwork", "{\"post\":\"twitter\",\"message\":\"I race\",\"url\":\"http://example.com/\"}");
+		Assert.True(RunUntil(() => device.Dialogs.Count > 0));
+		Assert.True(device.Answer("Nice race"));
+
+		Assert.True(RunUntil(() => Last.StartsWith(NextCall + "{\"gasoline\":5,")));
+		Assert.Equal(10, (int)Next("OnPostSocialNetwork", "{\"post\":\"facebook\",\"message\":\"I race\"}")["gasoline"]);
+	}
+
+	[Fact]
 	public void BgmVolumeIsShownAgainAfterARestart()
 	{
 		Start();

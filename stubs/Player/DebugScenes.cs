@@ -12,7 +12,7 @@ public static partial class PlayerScenes
 	// The debug scenes, by the name --scene or "scene NAME" opens. One line adds a scene.
 	static readonly (string name, Action build)[] debugScenes =
 	{
-		("ValvanorAchievementTest", () => Screen<ValvanorAchievementTest>(true)),
+		("ValvanorAchievementTest", () => Screen<ValvanorAchievementTest>(true).achievements = new[] { new ValvanorAchievementTest.Achievement("Placeholder", "ios.placeholder", "android.placeholder", "android.dev.placeholder") }),
 		("ValvanorAdvertiseTest", () => Screen<ValvanorAdvertiseTest>(true)),
 		("ValvanorAssetBundleInstallTest", () => Screen<ValvanorAssetBundleInstallTest>(true)),
 		("ValvanorFacebookEventTest", () => Screen<ValvanorFacebookEventTest>(false)),
@@ -66,9 +66,10 @@ public static partial class PlayerScenes
 	}
 
 	static string shownGui = "";
-	static int adjustShown, facebookShown;
+	static int adjustShown, facebookShown, twitterShown, playGamesShown;
 
-	// After a frame: what OnGUI drew, when it changed, and what the ad and Facebook SDKs were sent.
+	// After a frame: what OnGUI drew, when it changed, what the ad and Facebook SDKs were sent, and
+	// what the Facebook, Twitter and Play Games stand-ins showed the user.
 	public static void ShowDebug()
 	{
 		string gui = string.Join("  ", EngineHost.GuiControls);
@@ -76,5 +77,8 @@ public static partial class PlayerScenes
 		shownGui = gui;
 		for (; adjustShown < Adjust.Tracked.Count; adjustShown++) Console.WriteLine("adjust> " + Adjust.Tracked[adjustShown]);
 		for (; facebookShown < FacebookAndroid.LoggedEvents.Count; facebookShown++) Console.WriteLine("facebook> " + FacebookAndroid.LoggedEvents[facebookShown]);
+		for (; twitterShown < TwitterAndroid.Shown.Count; twitterShown++) Console.WriteLine("twitter> " + TwitterAndroid.Shown[twitterShown]);
+		var playGames = GooglePlayGames.PlayGamesPlatform.Shown;
+		for (; playGamesShown < playGames.Count; playGamesShown++) Console.WriteLine("playgames> " + playGames[playGamesShown]);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Facebook plugin (FacebookAndroid, Prime31.FacebookManager, Prime31.Facebook): never signed in, every login/share/graph call fails on the next frame; app events are recorded.
+// Stand-in for the Prime31 Facebook plugin (FacebookAndroid, Prime31.FacebookManager, Prime31.Facebook): login opens a session for a local stand-in user, the share dialog shares and the graph gives the user's id, each answered on the next frame (reauthorization fails); app events and what the user sees are recorded for the Player to print.
 using System;
 using System.Collections.Generic;
 using Prime31;
@@ -20,30 +20,40 @@ namespace Prime31
         public static event Action<Dictionary<string, object>> shareDialogSucceededEvent;
         public static event Action<P31Error> shareDialogFailedEvent;
 
-        internal static void RaiseLoginFailed(string message) { var e = new P31Error(message); EngineHost.Post(() => loginFailedEvent?.Invoke(e)); }
+        internal static void RaiseSessionOpened() { EngineHost.Post(() => sessionOpenedEvent?.Invoke()); }
         internal static void RaiseReauthorizationFailed(string message) { var e = new P31Error(message); EngineHost.Post(() => reauthorizationFailedEvent?.Invoke(e)); }
-        internal static void RaiseShareDialogFailed(string message) { var e = new P31Error(message); EngineHost.Post(() => shareDialogFailedEvent?.Invoke(e)); }
+        internal static void RaiseShareDialogSucceeded(Dictionary<string, object> result) { EngineHost.Post(() => shareDialogSucceededEvent?.Invoke(result)); }
     }
 
-    /// <summary>Graph API access; without a session every request fails.</summary>
+    /// <summary>Graph API access: "me" is the stand-in user while the session is open; without a session every request fails.</summary>
     public class Facebook
     {
         static readonly Facebook shared = new Facebook();
         public static Facebook instance => shared;
 
-        /// <summary>Calls completionHandler(error, null) on the next frame.</summary>
+        /// <summary>Calls completionHandler(null, {"id": ID}) or completionHandler(error, null) on the next frame.</summary>
         public void graphRequest(string path, HTTPVerb verb, Action<string, object> completionHandler)
         {
-            if (completionHandler != null) EngineHost.Post(() => completionHandler("Facebook session is not open (stand-in)", null));
+            string error = FacebookAndroid.isSessionValid() ? null : "Facebook session is not open (stand-in)";
+            object me = error == null ? new Dictionary<string, object> { { "id", FacebookAndroid.StandInUserId } } : null;
+            if (completionHandler != null) EngineHost.Post(() => completionHandler(error, me));
         }
     }
 }
 
 public static class FacebookAndroid
 {
+    internal const string StandInUserId = "100000000000001", StandInUserName = "Stand-in User";
+    static bool session;
+
     public static void init(bool printKeyHash = true) { }
-    public static bool isSessionValid() { return false; }
-    public static void login() { FacebookManager.RaiseLoginFailed("Facebook login is not available (stand-in)"); }
+    public static bool isSessionValid() { return session; }
+    public static void login()
+    {
+        session = true;
+        LoggedEvents.Add("signed in as " + StandInUserName + " (id " + StandInUserId + ")");
+        FacebookManager.RaiseSessionOpened();
+    }
     public static void loginWithReadPermissions(string[] permissions) { login(); }
     public static void reauthorizeWithPublishPermissions(string[] permissions, FacebookSessionDefaultAudience defaultAudience)
     {
@@ -52,11 +62,19 @@ public static class FacebookAndroid
     public static List<object> getSessionPermissions() { return new List<object>(); }
     public static void showFacebookShareDialog(Dictionary<string, object> parameters)
     {
-        FacebookManager.RaiseShareDialogFailed("Facebook share dialog is not available (stand-in)");
+        Log("shared", parameters);
+        FacebookManager.RaiseShareDialogSucceeded(new Dictionary<string, object> { { "postId", StandInUserId + "_1" } });
     }
-    public static void logout() { }
+    public static void logout()
+    {
+        if (session) LoggedEvents.Add("signed out");
+        session = false;
+    }
 
-    /// <summary>App events the game logged, one line each: "NAME", "NAME 1.01", then "{key=value, ...}" when given.</summary>
+    /// <summary>
+    /// What the game did, one line each: app events it logged ("NAME", "NAME 1.01", then "{key=value, ...}" when given),
+    /// and what the user saw: "signed in as NAME (id ID)", "shared {link=URL}", "signed out".
+    /// </summary>
     public static readonly List<string> LoggedEvents = new List<string>();
 
     public static void logEvent(string eventName, Dictionary<string, object> parameters = null) { Log(eventName, parameters); }
