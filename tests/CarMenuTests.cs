@@ -32,6 +32,7 @@ public class CarMenuTests : PlayerSession
 
 		Assert.Equal(new[] { 1, 4 }, HaveIds(list["cars"]).OrderBy(i => i));
 		Assert.Equal(10900, (int)list["coin"]);
+		Assert.True(Playing("_SELL"));
 		Assert.Equal(new[] { 1, 4 }, ServerIds(server.Snapshot()["cars"]));
 		Assert.Equal(10900, (int)server.Snapshot()["base"]["coin"]);
 	}

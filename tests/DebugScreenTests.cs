@@ -73,6 +73,17 @@ public class DebugScreenTests : PlayerSession
 	}
 
 	[Fact]
+	public void SoundScreenPlaysThePickedEffect()
+	{
+		Start("TestSound");
+
+		Touch("pick IGNITION");
+		Touch("click Play(SE)");
+
+		Assert.True(RunUntil(() => Playing("_IGNITION_START_ENGINE")));
+	}
+
+	[Fact]
 	public void AchievementScreenSignsInReportsProgressAndSignsOut()
 	{
 		Start("ValvanorAchievementTest");

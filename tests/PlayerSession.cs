@@ -64,6 +64,10 @@ public abstract class PlayerSession : IDisposable
 
 	protected static bool Printed(string line) => WebViewObject.History.Contains(line);
 
+	// Whether the scene's sound manager plays the sound whose clip name ends so.
+	protected static bool Playing(string sound) =>
+		GameObject.Find("SoundManager").GetComponentsInChildren<AudioSource>().Any(s => s.clip.name.EndsWith(sound) && s.isPlaying);
+
 	protected static string TitlePage => "web> load " + GARRIREXRacingServerPath.webView + "title.html";
 
 	protected static string ErrorText(int code) =>

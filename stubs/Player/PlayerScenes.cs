@@ -49,7 +49,7 @@ public static partial class PlayerScenes
 	};
 
 	// The menus: the web view and its message dispatcher (both kept across scenes), a main camera,
-	// WebController with its sections, and OutGameScript.
+	// the sound manager, WebController with its sections, and OutGameScript.
 	public static void OutGame()
 	{
 		new GameObject("UIWebView").AddComponent<UIWebViewScript>();
@@ -57,6 +57,7 @@ public static partial class PlayerScenes
 		var camera = new GameObject("Main Camera");
 		camera.AddComponent<Camera>();
 		camera.tag = "MainCamera";
+		SoundManagerObject();
 
 		var root = new GameObject("WebController");
 		root.AddComponent<WebSoundResourceScript>();

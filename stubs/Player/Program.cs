@@ -106,7 +106,9 @@ public static class PlayerMain
 				string wait = race != null ? (race.Length > 0 ? race : null) : t.StartsWith("{") ? PageWait(device) : device.Dialogs.Count == 0 ? "no dialog is open" : null;
 				if (wait == null)
 				{
-					if (t.StartsWith("{")) WebViewObject.Current.CallFromJS(t);
+					// The engine takes the page's message and logs what its handler throws, as it does for
+					// other handlers, and the game runs on.
+					if (t.StartsWith("{")) { var view = WebViewObject.Current; EngineHost.Post(() => view.CallFromJS(t)); }
 					else if (race == null && !device.Answer(t)) Console.WriteLine("player> '" + t + "' is no button of the dialog");
 				}
 				else if (inputEnded && waiting.ElapsedMilliseconds > LineWaitMilliseconds)

@@ -44,7 +44,8 @@ public static partial class PlayerScenes
 		return goal;
 	}
 
-	// SoundManager: "sources" with a clip per 2D sound, and the 3D templates the cars copy.
+	// SoundManager (Race, OutGame, TestSound): "sources" with a clip per 2D sound, and the 3D
+	// templates the cars copy; each clip a blank second.
 	static void SoundManagerObject()
 	{
 		var root = new GameObject("SoundManager");
@@ -52,12 +53,18 @@ public static partial class PlayerScenes
 		var sources = Child(root, "sources");
 		int n = 1;
 		foreach (var name in new[] { "SE{0:00}_SIGNAl_COUNTDOWN", "SE{0:00}_SIGNAL_START", "SE{0:00}_DRIFT_GOOD",
-			"SE{0:00}_DRIFT_EXCELENT", "SE{0:00}_DRIFT_ULTIMATE", "SE{0:00}_GOAL_PASS", "SE{0:00}_NEXT",
-			"JNG{0:00}_GOAL_WIN", "JNG{0:00}_GOAL_LOSE" })
-			sources.AddComponent<AudioSource>().clip = new AudioClip { name = string.Format(name, n++) };
+			"SE{0:00}_DRIFT_EXCELENT", "SE{0:00}_DRIFT_ULTIMATE", "SE{0:00}_GOAL_PASS", "SE{0:00}_NEXT", "SE{0:00}_IGNITION_START_ENGINE",
+			"JNG{0:00}_GOAL_WIN", "JNG{0:00}_GOAL_LOSE",
+			// The menu's (WebSoundResourceScript).
+			"SE{0:00}_DECIDE", "SE{0:00}_CANCEL", "SE{0:00}_CHECKBOX", "SE{0:00}_TOUCH", "SE{0:00}_SELL", "SE{0:00}_GARAGE_SET_ENGINE",
+			"SE{0:00}_GARAGE_SET_TRANSMIT", "SE{0:00}_GARAGE_SET_TIRE", "SE{0:00}_NITRO_ON_2D", "SE{0:00}_GARAGE_SET_PARTS_ECU",
+			"SE{0:00}_GARAGE_SET_PARTS_FREE", "SE{0:00}_MENU_OPEN", "SE{0:00}_USE_ITEM", "SE{0:00}_ITEM_GET_NORMAL", "SE{0:00}_ITEM_GET_RARE",
+			"SE{0:00}_ITEM_GET_SPECIAL_RAREL", "SE{0:00}_ITEM_GET", "SE{0:00}_TRUCK_DELIVERY", "SE{0:00}_SCROLL_MOVE_CLICK",
+			"JNG{0:00}_RESULT_ITEM_GET", "JNG{0:00}_LEVELUP", "SE{0:00}_INFORMATION" })
+			sources.AddComponent<AudioSource>().clip = new AudioClip { name = string.Format(name, n++), length = 1f };
 		foreach (var name in new[] { "SE_ENGINE_1P", "SE_ENGINE_2P", "SE_ROCKET_START", "SE_DRIFT_SKID_1P", "SE_DRIFT_SKID_2P",
 			"SE_NITRO_LOOP", "SE_NITRO_ON_3D" })
-			Child(root, name).AddComponent<AudioSource>().clip = new AudioClip { name = name };
+			Child(root, name).AddComponent<AudioSource>().clip = new AudioClip { name = name, length = 1f };
 		root.AddComponent<SoundManager>();
 		root.SetActive(true);
 	}

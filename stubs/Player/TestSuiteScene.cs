@@ -1,7 +1,8 @@
 // The start program plays the engine's and the device's part. This file stands in for the scene file
 // of the in-game test suite: ValvanorTestSuite with the game root as its prefab (recreated between
-// tests) and the test cases as children, in the order they run. The cases that never call Success or
-// Fail (they only draw, load or wait) are held inactive, as the suite skips inactive children.
+// tests) and the test cases as children, in the order they run. The cases that never call Success
+// (AssetBundlePackageLoad and GarageManager can only call Fail) are held inactive, as the suite skips
+// inactive children.
 // SuiteReport shows on the console what the editor would show of the run.
 using System;
 using UnityEngine;

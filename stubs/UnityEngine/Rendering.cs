@@ -222,19 +222,24 @@ namespace UnityEngine
     public class Collider : Component { }
     public class BoxCollider : Collider { }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        /// <summary>Seconds.</summary>
+        public float length { get; set; }
+    }
 
-    // Keeps a playing flag that Play and Stop toggle; nothing is heard.
+    // Keeps a playing flag that Play and Stop toggle, until its clip's length has passed; nothing is heard.
     public class AudioSource : Behaviour
     {
         bool playing;
+        double playedAt;
         public AudioClip clip { get; set; }
-        public bool isPlaying => playing;
+        public bool isPlaying => playing && (clip == null || Time.elapsed - playedAt < clip.length);
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public float time { get; set; }
         public float dopplerLevel { get; set; } = 1f;
-        public void Play() { playing = true; time = 0f; }
+        public void Play() { playing = true; playedAt = Time.elapsed; time = 0f; }
         public void Stop() { playing = false; time = 0f; }
     }
 }
