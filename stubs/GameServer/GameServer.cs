@@ -45,6 +45,8 @@ namespace GameServerStandIn
         public System.Collections.Generic.ISet<string> MissingFiles => cdn.Missing;
         /// <summary>Added to the server clock (server_time, gasoline recovery, parts activation).</summary>
         public TimeSpan ClockOffset { get; set; }
+        /// <summary>Folder the players are kept in between starts (game-server.json); null: in memory only.</summary>
+        public string DataFolder { get; set; }
         /// <summary>ghost_data of the opponents in race ready answers; null: the opponent runs on AI.</summary>
         public string OpponentGhostData { get; set; }
 
@@ -57,6 +59,7 @@ namespace GameServerStandIn
 
         public void Start(int port = 0)
         {
+            state.Load();
             for (int attempt = 0; ; attempt++)
             {
                 int p = port;

@@ -1,14 +1,16 @@
 // Stand-in for the game server: a plain stand-in, not a rebuilt server. It keeps its players in
-// memory and answers the game calls in the envelope
+// memory (and in the server's data folder, for the next start) and answers the game calls in the envelope
 // {"server_time","authenticity_token","error_id","message"}; a call that names what changes
 // changes the player, and what a call reads comes from the player. The session is the
 // authenticity_token: each answer hands out a new one, bound to the player of the call.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Encodings.Web;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
 
 namespace GameServerStandIn
 {
@@ -70,6 +72,13 @@ namespace GameServerStandIn
         public (string Id, string Kind, Rival Rival, int Use, bool Started) Race;
     }
 
+    // The saved state names a master by its id.
+    sealed class ByIdConverter<T>(Func<T, string> id, T[] all) : JsonConverter<T>
+    {
+        public override T Read(ref Utf8JsonReader r, Type t, JsonSerializerOptions o) { string s = r.GetString(); return all.First(x => id(x) == s); }
+        public override void Write(Utf8JsonWriter w, T value, JsonSerializerOptions o) => w.WriteStringValue(id(value));
+    }
+
     sealed class GameState
     {
         // Car slot types as the client numbers CarSlotType (Engine..Nitro = 1..5, Free1 = 6, Free2 = 7),
@@ -107,13 +116,16 @@ namespace GameServerStandIn
         static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         readonly GameServer server;
         readonly object gate = new object();
-        readonly Dictionary<string, Player> users = new Dictionary<string, Player>();
+        static readonly JsonSerializerOptions StateOptions = new JsonSerializerOptions { IncludeFields = true, ReferenceHandler = ReferenceHandler.Preserve,
+            Converters = { new ByIdConverter<CarMaster>(c => c.Id.ToString(), Cars), new ByIdConverter<PartMaster>(p => p.Id.ToString(), PartsMaster),
+                new ByIdConverter<Rival>(r => r.UserId, Rivals) } };
+        Dictionary<string, Player> users = new Dictionary<string, Player>();
         readonly Dictionary<string, Player> tokens = new Dictionary<string, Player>();
         readonly Dictionary<string, (string Name, int Language, Player Player)> verifies = new Dictionary<string, (string, int, Player)>();
         readonly Dictionary<string, (bool Open, Func<JsonObject, JsonObject> Call)> calls;
         Player current, last;
         DateTime now;
-        string path;
+        string path, saved;
         int userCount;
 
         internal GameState(GameServer server)
@@ -196,6 +208,24 @@ namespace GameServerStandIn
 
         Player P => current ?? throw new RuleError(GameServer.ErrorSession);
 
+        // The players, kept as JSON in the data folder after each call that changes them.
+        string StateFile => server.DataFolder == null ? null : Path.Combine(server.DataFolder, "game-server.json");
+
+        internal void Load()
+        {
+            if (StateFile == null || !File.Exists(StateFile)) return;
+            users = JsonSerializer.Deserialize<Dictionary<string, Player>>(saved = File.ReadAllText(StateFile), StateOptions);
+            userCount = users.Count;
+        }
+
+        void Save()
+        {
+            string json = StateFile == null ? null : JsonSerializer.Serialize(users, StateOptions);
+            if (json == saved) return;
+            Directory.CreateDirectory(server.DataFolder);
+            File.WriteAllText(StateFile, saved = json);
+        }
+
         internal (int status, string json) Handle(string path, string body)
         {
             JsonObject req;
@@ -225,6 +255,7 @@ namespace GameServerStandIn
                     message = msg;
                 }
                 catch (RuleError e) { error = e.Id; message = new JsonObject(); }
+                Save();
                 if (current != null) last = current;
                 string newToken = NewId();
                 tokens[newToken] = current;
