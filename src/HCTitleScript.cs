@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Title section: the device checks that go with the login request.
+/// Title section: logs the saved user in, and the device checks that go with the login request.
 /// </summary>
 public class HCTitleScript : htmlControllerBase
 {
@@ -20,6 +20,32 @@ public class HCTitleScript : htmlControllerBase
 		"/Applications/Cydia.app", "/Library/MobileSubstrate/MobileSubstrate.dylib",
 		"/bin/bash", "/usr/sbin/sshd", "/etc/apt", "/private/var/lib/apt",
 	};
+
+	// A saved user logs in when the section starts; the page then moves on as after registration.
+	private void Start()
+	{
+		LocalSaveDataService.Data data = GARRIREXRacing.service.localSaveData.data;
+		if (data.userID != null)
+		{
+			openSendPacket(HCUserRegistScript.createLoginRequest(data.userID, data.passPhrase),
+				(JalvoDex.Protocol.Login.Request req) => GARRIREXRacing.service.bsConnection.Login(req, callbackLoginPacket));
+		}
+	}
+
+	private void callbackLoginPacket(JalvoDex.Protocol.Login.Response response, AsyncRequestError err)
+	{
+		if (err == AsyncRequestError.OK)
+		{
+			closeSendPacket();
+			webController.Login = true;
+			webController.NextPage(null);
+			GARRIREXRacing.service.advertiseService.SendLogin();
+		}
+		else
+		{
+			handleRequestError(err);
+		}
+	}
 
 	public static void setupCrackStatus(ref JalvoDex.Protocol.Login.Request req)
 	{

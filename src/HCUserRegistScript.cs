@@ -238,6 +238,12 @@ public class HCUserRegistScript : htmlControllerBase
 
 	private void requestLogin (string userid, string passPhrase)
 	{
+		base.openSendPacket (createLoginRequest (userid, passPhrase), sendLoginPacket);
+	}
+
+	// Also builds HCTitleScript's login of the saved user.
+	public static JalvoDex.Protocol.Login.Request createLoginRequest (string userid, string passPhrase)
+	{
 		JalvoDex.Protocol.Login.Request req = new JalvoDex.Protocol.Login.Request ();
 		req.user_id = userid;
 		req.passphrase = passPhrase;
@@ -249,7 +255,7 @@ public class HCUserRegistScript : htmlControllerBase
 		req.country = NativeLib.getCountryCode();
 		req.bank_id = NativeLib.getBankID();
 
-		base.openSendPacket (req, sendLoginPacket);
+		return req;
 	}
 
 	private void sendLoginPacket (JalvoDex.Protocol.Login.Request request)

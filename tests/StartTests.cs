@@ -1,4 +1,4 @@
-// The start as the Player runs it: title, its error and retry, maintenance, registration.
+// The start as the Player runs it: title, its error and retry, maintenance, registration, the saved user's login.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -74,6 +74,17 @@ public class StartTests : PlayerSession
 		Start();
 		Assert.True(RunUntil(() => Printed(TitlePage)));
 		Assert.Equal(userID, GARRIREXRacing.service.localSaveData.data.userID);
+	}
+
+	[Fact]
+	public void TheNextStartLogsTheSavedUserIn()
+	{
+		StartRegistered();
+
+		Start();
+
+		Assert.True(RunUntil(() => Printed("web> js PageTransition.Next();")));
+		Assert.Equal(10000, (int)Next("OnSellTop", "{\"scene\":\"Garage\"}")["coin"]);
 	}
 
 	[Fact]
