@@ -4,6 +4,7 @@ using System.Collections;
 using System.Globalization;
 using UnityEngine;
 
+using RaceManager;
 using PlayerData;
 using ViewJson.Schema;
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-
-
 /// <summary>
 /// Registration flow: check nickname, register, poll verify, save credentials, then log in.
 /// </summary>

@@ -1,3 +1,5 @@
+using PlayerData;
+using RaceManager;
 
 /// <summary>
 /// Shared start and cancel steps for controllers whose ready response decides whether a race

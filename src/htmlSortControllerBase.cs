@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 
+using PlayerData;
 using ViewJson.Schema;
 
 /// <summary>
