@@ -5,10 +5,5 @@ using UnityEngine;
 /// </summary>
 public class CarHeadLight : MonoBehaviour
 {
-	private bool lensflareEnable;
-
-	public void SetLensflareEnable(bool enable)
-	{
-		lensflareEnable = enable;
-	}
+	public void SetLensflareEnable(bool enable) {}
 }

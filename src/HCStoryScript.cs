@@ -9,7 +9,6 @@ public class HCStoryScript : htmlControllerBase
 	public enum Mode
 	{
 		PreRace,
-		PostRace,
 	}
 
 	private const string storyDirectory = "story/";

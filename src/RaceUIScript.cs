@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The race HUD: loading panel, profiles, countdown, tacho meter, nitro, steering wheel (the drift
-/// button), checkpoint gaps, drift ratings and the goal banner. It keeps what it shows; the buttons
+/// button), checkpoint gaps, drift ratings and the goal banner. It logs what it shows as `race> ...` lines; the buttons
 /// are pressed and released by the touch screen through Press/Release (a tap lasts one frame).
 /// </summary>
 public class RaceUIScript : MonoBehaviour
@@ -67,36 +67,12 @@ public class RaceUIScript : MonoBehaviour
 	public UIGoalPanelScript goalPanel;
 
 	// 表示状態
-	public float fadeAlpha { get; private set; }
-	public bool isLoadingPanel { get; private set; }
-	public float loadingProgress { get; private set; }
-	public float loadingSubProgress { get; private set; }
-	public bool isLoadingSubProgress { get; private set; }
-	public bool isTextReady { get; private set; }
-	public UserProfile playerProfile { get; private set; }
 	public UserProfile enemyProfile { get; private set; }
-	public GARRIREXRacing.NextRaceParameter.PlayerSide playerSide { get; private set; }
-	public bool isTachoMeter { get; private set; }
-	public bool isRaceTime { get; private set; }
-	public bool isEnemyInfo { get; private set; }
 	public bool isSteeringWheel { get; private set; }
-	public bool isNavigation { get; private set; }
-	public bool isTutorialMessage { get; private set; }
-	public int tutorialMessage { get; private set; }
-	public bool isTutorialArrowTopRight { get; private set; }
-	public float warningLampMinRpm { get; private set; }
-	public float warningLampMaxRpm { get; private set; }
-	public int nitroCount { get; private set; }
-	public float nitroTime { get; private set; }
-	public float nitroRemainingTime { get; private set; }
-	public bool isUseNitro { get; private set; }
-	public bool isRocketStart { get; private set; }
 	public Start startPanel { get; private set; }
-	public float steeringWheel { get; private set; }
-	public float checkPointTimeDiff { get; private set; }
-	public float carPosition { get; private set; }
 	public EvalDrift lastDrift { get; private set; }
 	public float lastDriftDiff { get; private set; }
+	bool isUseNitro;
 
 	readonly Dictionary<Button, bool> displayed = new Dictionary<Button, bool>();
 	readonly Dictionary<Button, bool> enabledButtons = new Dictionary<Button, bool>();
@@ -167,77 +143,27 @@ public class RaceUIScript : MonoBehaviour
 	#endregion
 
 	#region loading
-	public void ScreenFadeOut(FadeLevel level, float time)
-	{
-		fadeAlpha = 1f;
-	}
-
-	public void ScreenFadeIn(FadeLevel level, float time)
-	{
-		fadeAlpha = 0f;
-	}
-
-	public void displayLoadingPanel(bool display)
-	{
-		isLoadingPanel = display;
-	}
-
-	public void setLoadingProgressBar(float rate)
-	{
-		loadingProgress = rate;
-	}
-
-	public void setLoadingSubProgressBar(float rate)
-	{
-		loadingSubProgress = rate;
-	}
-
-	public void displayLoadingSubProgressBar(bool display)
-	{
-		isLoadingSubProgress = display;
-	}
-
-	public void InitText()
-	{
-		isTextReady = true;
-	}
+	public void ScreenFadeOut(FadeLevel level, float time) {}
+	public void ScreenFadeIn(FadeLevel level, float time) {}
+	public void displayLoadingPanel(bool display) {}
+	public void setLoadingProgressBar(float rate) {}
+	public void setLoadingSubProgressBar(float rate) {}
+	public void displayLoadingSubProgressBar(bool display) {}
+	public void InitText() {}
 
 	public void SetUserProfileInfo(UserProfile player, UserProfile enemy, GARRIREXRacing.NextRaceParameter.PlayerSide side)
 	{
-		playerProfile = player;
 		enemyProfile = enemy;
-		playerSide = side;
 		Debug.Log("race> " + player.userName + " (" + player.carName + ") vs " + enemy.userName + " (" + enemy.carName + ")");
 	}
 	#endregion
 
 	#region HUD
-	public void displayTachoMeter(bool display)
-	{
-		isTachoMeter = display;
-	}
-
-	public void displayRaceTime(bool display)
-	{
-		isRaceTime = display;
-	}
-
-	public void displayEnemyInfo(bool display)
-	{
-		isEnemyInfo = display;
-	}
-
-	public void setupTachoMeterWarningLamp(float minRpm, float maxRpm)
-	{
-		warningLampMinRpm = minRpm;
-		warningLampMaxRpm = maxRpm;
-	}
-
-	public void initNitro(int count, float time)
-	{
-		nitroCount = count;
-		nitroTime = time;
-	}
+	public void displayTachoMeter(bool display) {}
+	public void displayRaceTime(bool display) {}
+	public void displayEnemyInfo(bool display) {}
+	public void setupTachoMeterWarningLamp(float minRpm, float maxRpm) {}
+	public void initNitro(int count, float time) {}
 
 	public void SetStartPanel(Start start)
 	{
@@ -245,35 +171,17 @@ public class RaceUIScript : MonoBehaviour
 		Debug.Log("race> " + ((start == Start.StartGo) ? "GO" : (3 - (int)start).ToString()));
 	}
 
-	public void displayTutorialMessage(bool display)
-	{
-		isTutorialMessage = display;
-	}
-
-	public void setTutorialMessage(int no)
-	{
-		tutorialMessage = no;
-	}
-
-	public void displayTutorialArrowTopRight(bool display)
-	{
-		isTutorialArrowTopRight = display;
-	}
+	public void displayTutorialMessage(bool display) {}
+	public void setTutorialMessage(int no) {}
+	public void displayTutorialArrowTopRight(bool display) {}
 
 	public void displaySteeringWheel(bool display)
 	{
 		isSteeringWheel = display;
 	}
 
-	public void displayNavigation(bool display)
-	{
-		isNavigation = display;
-	}
-
-	public void updateSteeringWheel(float degrees)
-	{
-		steeringWheel = degrees;
-	}
+	public void displayNavigation(bool display) {}
+	public void updateSteeringWheel(float degrees) {}
 
 	public void enableUseNitro(int count, float remaining)
 	{
@@ -282,33 +190,24 @@ public class RaceUIScript : MonoBehaviour
 			Debug.Log("race> nitro");
 		}
 		isUseNitro = true;
-		nitroCount = count;
-		nitroRemainingTime = remaining;
 	}
 
 	public void disableUseNitro(int count)
 	{
 		isUseNitro = false;
-		nitroCount = count;
-		nitroRemainingTime = 0f;
 	}
 
 	public void successRocketStart()
 	{
-		isRocketStart = true;
 		Debug.Log("race> rocket start");
 	}
 
 	public void SetCheckPointTimeDiff(float seconds)
 	{
-		checkPointTimeDiff = seconds;
 		Debug.Log("race> checkpoint " + seconds.ToString("+0.00;-0.00") + "s");
 	}
 
-	public void updateCarPosition(float rate)
-	{
-		carPosition = rate;
-	}
+	public void updateCarPosition(float rate) {}
 
 	public void SetDriftDiff(float dist, EvalDrift drift)
 	{

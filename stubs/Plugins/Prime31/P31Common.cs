@@ -3,7 +3,8 @@ using System;
 
 namespace P31RestKit
 {
-    // The game imports this namespace in ten files without using anything from it.
+    // The game imports this namespace in ten files without using anything from it; a namespace
+    // without a type is not in the built assembly, so it holds this one.
     internal static class P31RestKitPlaceholder { }
 }
 
