@@ -1,5 +1,5 @@
 // The start program plays the engine's and the device's part. This file stands in for the debug
-// scenes (notes/valv.md (a), (b)): each is one object with its screen script on it, with the game
+// scenes: each is one object with its screen script on it, with the game
 // root where the screen uses GARRIREXRacing.service; and for the touch screen on what OnGUI draws
 // ("gui> ..." lines; "click LABEL", "toggle LABEL", "slide N VALUE", "pick ENTRY", "type TEXT"),
 // with "scene NAME" to open a scene by name.

@@ -1,6 +1,6 @@
 // The start program plays the engine's and the device's part. This file stands in for the game's
 // scene files: each builder creates the objects and references of one scene that the code looks up
-// or that the scene would wire (design.md "Scenes the Player builds"). Tests use the same builders.
+// or that the scene would wire. Tests use the same builders.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

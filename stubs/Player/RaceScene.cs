@@ -1,5 +1,5 @@
 // The start program plays the engine's and the device's part. This file stands in for the Race
-// scene file (notes/race.md (a) A.0, (g)): the race phases on one object, the race database and
+// scene file: the race phases on one object, the race database and
 // HUD with its goal panel, and the sound manager with its sources; and for the race HUD's touch
 // screen on the console ("accel on|off", "drift on|off", "nitro", "skip").
 using System;
