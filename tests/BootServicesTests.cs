@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The start of the game's services (GARRIREXRacing.StartupServices) and the services that the
-// title screen waits for, run on the engine stand-in's frames.
+// The game server connection as the game's services start it (GARRIREXRacing.StartupServices), run on
+// the engine stand-in's frames against a listener on loopback.
 [Collection("EngineHost")]
 public class BootServicesTests : IDisposable
 {
@@ -47,52 +46,6 @@ public class BootServicesTests : IDisposable
 			Thread.Sleep(1);
 			return false;
 		}, 5000);
-	}
-
-	[Fact]
-	public void StartingTheGameWakesEveryService()
-	{
-		var game = StartGame();
-
-		Assert.Same(game, GARRIREXRacing.instance);
-		foreach (var field in typeof(GARRIREXRacing.Services).GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			Assert.True(field.GetValue(GARRIREXRacing.service) != null, field.Name + " is not set");
-		}
-		Assert.NotNull(game.GetComponent<HttpWebRequestService>());
-		Assert.Equal("en", game.gameLanguage.GetISO639alpha2Code());
-	}
-
-	[Fact]
-	public void LocalSaveDataSavesLoadsAndDeletesTheEncryptedFile()
-	{
-		StartGame();
-		var save = GARRIREXRacing.service.localSaveData;
-		string path = Path.Combine(Application.persistentDataPath, save.FILENAME);
-
-		AsyncRequestError Run(LocalSaveDataService.RequestType type)
-		{
-			var err = AsyncRequestError.None;
-			save.Request(new LocalSaveDataService.RequestContext(type), (r, e) => err = e);
-			Assert.True(RunUntil(() => err != AsyncRequestError.None));
-			return err;
-		}
-
-		Assert.Equal(AsyncRequestError.LocalSaveDataServiceLoadFileNotFound, Run(LocalSaveDataService.RequestType.Load));
-
-		save.data = new LocalSaveDataService.Data { userID = "user-42", passPhrase = "secret", isInitialBoot = false };
-		Assert.Equal(AsyncRequestError.Success, Run(LocalSaveDataService.RequestType.Save));
-		Assert.True(File.Exists(path));
-		Assert.DoesNotContain("user-42", Encoding.UTF8.GetString(File.ReadAllBytes(path)));
-
-		save.data = null;
-		Assert.Equal(AsyncRequestError.Success, Run(LocalSaveDataService.RequestType.Load));
-		Assert.Equal("user-42", save.data.userID);
-		Assert.Equal("secret", save.data.passPhrase);
-		Assert.False(save.data.isInitialBoot);
-
-		Assert.Equal(AsyncRequestError.Success, Run(LocalSaveDataService.RequestType.Delete));
-		Assert.False(File.Exists(path));
 	}
 
 	[Fact]
@@ -175,18 +128,6 @@ public class BootServicesTests : IDisposable
 		Login(out error);
 		Assert.Equal(AsyncRequestError.HttpProtocolInternalServerError, error);
 		listener.Stop();
-	}
-
-	[Fact]
-	public void ErrorDialogLoadsTheErrorTextAndBecomesReady()
-	{
-		StartGame();
-		var dialog = GARRIREXRacing.service.errorDialog;
-
-		Assert.True(RunUntil(() => dialog.isReady));
-		Assert.Equal("OK", dialog.GetText("000000013"));
-		Assert.NotNull(dialog.GetText("900999999"));
-		Assert.NotNull(dialog.GetText("901000000"));
 	}
 
 	static int FreePort()

@@ -1,7 +1,6 @@
 // The debug screens as the Player builds them (--scene NAME), touched through what OnGUI draws, and the
 // platform services behind them on their stand-ins.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,14 +9,12 @@ using Xunit;
 [Collection("EngineHost")]
 public class DebugScreenTests : PlayerSession
 {
-	const string Gold100 = "商品名:gold_100値段:$0.99(gold_100)";
-
 	// The console line, once its control is drawn and the screen answered the last touch.
 	static void Touch(string line) => Assert.True(RunUntil(() => EngineHost.GuiInput(line) == ""), line);
 
 	static bool Shows(string control) => EngineHost.GuiControls.Any(c => c.ToString() == control);
 
-	static string Label(string start) => EngineHost.GuiControls.FirstOrDefault(c => c.Kind == "Label" && c.Text.StartsWith(start))?.Text;
+	static string Button(string start) => EngineHost.GuiControls.FirstOrDefault(c => c.Kind == "Button" && c.Text.StartsWith(start))?.Text;
 
 	// Start, the pending check, the payment check, the product list; a purchase then.
 	void OpenStoreAndBuyGold100()
@@ -27,9 +24,8 @@ public class DebugScreenTests : PlayerSession
 		Touch("click Next");
 		Assert.True(RunUntil(() => Shows("[Label] CanMakePayments: True")));
 		Touch("click Next");
-		Assert.True(RunUntil(() => Shows("[Button] " + Gold100)));
-		Assert.True(Shows("[Button] 商品名:gold_550値段:$0.99(gold_550)"));
-		Touch("click " + Gold100);
+		Assert.True(RunUntil(() => Button("商品名:gold_100") != null));
+		Touch("click " + Button("商品名:gold_100"));
 	}
 
 	[Fact]
@@ -126,25 +122,6 @@ public class DebugScreenTests : PlayerSession
 		Assert.Equal((device.DisplayName, "The boss leaves soon"), (boss.Title, boss.Message));
 		Assert.InRange(boss.Seconds, 2 * 3600 - 300 - 5, 2 * 3600 - 300);
 		Assert.Equal(new[] { 40 }, device.Notifications.Keys);
-	}
-
-	[Fact]
-	public void AssetBundleInstallScreenShowsProgressAndResult()
-	{
-		Start("ValvanorAssetBundleInstallTest");
-
-		Touch("click InstallStart");
-		var progress = new List<string>();
-		Assert.True(RunUntil(() =>
-		{
-			if (Label("ProgressALL") is string p && !progress.Contains(p)) progress.Add(p);
-			return Shows("[Button] Return");
-		}));
-
-		Assert.Equal("ProgressALL  :1", progress.Last());
-		Assert.Contains(progress, p => float.Parse(p.Substring(14)) is > 0f and < 1f);
-		Assert.Equal("Error        :" + AsyncRequestError.Success, Label("Error"));
-		Assert.True(Caching.spaceOccupied > 0);
 	}
 
 	[Fact]

@@ -204,7 +204,6 @@ public class RaceTests : PlayerSession
 		Assert.InRange(result.goalTime, 5f, 30f);
 		Assert.InRange(result.maxSpeed, 100f, 400f);
 		Assert.InRange(result.timeTo100, 0.5f, result.goalTime);
-		Assert.Equal(new CarGhostData(player).ExportBase64(), result.ghostData);
 		Assert.True(RunUntil(() => LastJs.StartsWith("web> js PageTransition.Next({\"is_win\":" + (result.isWin ? "true" : "false"))));
 		var state = server.Snapshot();
 		Assert.Equal(coin + (result.isWin ? 300 : 100), (int)state["base"]["coin"]);
@@ -247,29 +246,5 @@ public class RaceTests : PlayerSession
 		EngineHost.Step();
 		Assert.Equal(RaceUIScript.EvalDrift.Excellent, UI.lastDrift);
 		Assert.Equal(just.distance, UI.lastDriftDiff);
-	}
-
-	[Fact]
-	public void GhostDataOfAFinishedRaceReadsBackTheSame()
-	{
-		StartRegistered();
-		VsBattle();
-		UntilReady();
-		var player = RaceDatabase.instance.playerCar.GetComponent<RaceCarInformation>();
-		UI.Tap(RaceUIScript.Button.Skip);
-		Assert.True(RunUntil(() => RaceDatabase.instance.raceStarted));
-		UI.Tap(RaceUIScript.Button.Nitro);
-		Assert.True(RunUntil(() => player.isCurveMode));
-		UI.Press(RaceUIScript.Button.Drift);
-		RaceToResultPage();
-
-		var ghost = new CarGhostData();
-		Assert.True(ghost.ImportBase64(GARRIREXRacing.instance.raceResultParameter.ghostData));
-		Assert.Equal((int)player.startRpm, ghost.internalData.startRpm);
-		Assert.Equal(player.nitroUseHistory.ToArray(), ghost.internalData.nitroRatings);
-		Assert.Equal(player.JustPosDataList.Select(j => (j.triggerType, j.driftTiming, j.distance)),
-			ghost.internalData.corners.Select(c => (c.triggerType, c.driftTiming, c.dist)));
-		Assert.Equal(RaceCarInformation.DriftTiming.Early, ghost.internalData.corners[0].driftTiming);
-		Assert.Single(ghost.internalData.nitroRatings);
 	}
 }

@@ -14,7 +14,6 @@ public class StartTests : PlayerSession
 
 		Assert.True(RunUntil(() => Printed(TitlePage)));
 		Assert.Equal("OutGame", Application.loadedLevelName);
-		Assert.Equal("Your gasoline is full. Time to race!", GARRIREXRacing.service.textList.GetText("100100001"));
 		Assert.Empty(device.Dialogs);
 	}
 

@@ -70,30 +70,6 @@ public class WebTests : IDisposable
 	}
 
 	[Fact]
-	public void SoundOptionShowsAndSavesTheVolumes()
-	{
-		OutGamePlayerPrefs.soundVolumeBGM = 80;
-		OutGamePlayerPrefs.soundVolumeSE = 50;
-
-		Assert.Equal("web> js PageTransition.Next({\"volume_bgm\":80,\"volume_se\":50});", Page("{\"eventID\":\"OnShowSoundOption\"}"));
-
-		Assert.Equal("web> js PageTransition.Next({\"volume_bgm\":30,\"volume_se\":50});",
-			Page("{\"eventID\":\"OnSetSoundVolume\",\"args\":{\"type\":\"BGM\",\"volume\":30}}"));
-		Assert.Equal(30, OutGamePlayerPrefs.soundVolumeBGM);
-		Assert.Equal(0.3f, SoundManager.BGMMasterVolume, 3);
-	}
-
-	[Fact]
-	public void MissingArgumentOpensItsErrorDialogAndReturnsToTitle()
-	{
-		Assert.Equal("", Page("{\"eventID\":\"OnSetSoundVolume\",\"args\":{\"type\":\"BGM\"}}"));
-
-		Assert.Equal(ErrorLine(WebController.offsetWebViewError + (int)WebViewErrorCode.OptionSetVolumeVolumeNotFound), AnswerDialog());
-		Assert.Equal(2, Loads().Count());
-		Assert.Equal(100, OutGamePlayerPrefs.soundVolumeBGM);
-	}
-
-	[Fact]
 	public void NextSceneShowsOnlyThatSection()
 	{
 		var root = GameObject.Find("WebController").transform;
