@@ -47,6 +47,8 @@ namespace GameServerStandIn
         public TimeSpan ClockOffset { get; set; }
         /// <summary>Folder the players are kept in between starts (game-server.json); null: in memory only.</summary>
         public string DataFolder { get; set; }
+        /// <summary>Where a line per game call goes ("server> PATH (user ID): error_id N"); null: nowhere.</summary>
+        public Action<string> Log { get; set; }
         /// <summary>ghost_data of the opponents in race ready answers; null: the opponent runs on AI.</summary>
         public string OpponentGhostData { get; set; }
 

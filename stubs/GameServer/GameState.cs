@@ -257,6 +257,7 @@ namespace GameServerStandIn
                 catch (RuleError e) { error = e.Id; message = new JsonObject(); }
                 Save();
                 if (current != null) last = current;
+                server.Log?.Invoke("server> " + path + (current != null ? " (user " + current.UserId + ")" : "") + ": error_id " + error);
                 string newToken = NewId();
                 tokens[newToken] = current;
                 var answer = new JsonObject

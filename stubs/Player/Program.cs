@@ -52,7 +52,7 @@ public static class PlayerMain
 		GameServer server = null;
 		if (serverUrl == null)
 		{
-			server = new GameServer { Maintenance = maintenance, DataFolder = data };
+			server = new GameServer { Maintenance = maintenance, DataFolder = data, Log = Console.WriteLine };
 			server.Start();
 			serverUrl = server.BaseUrl;
 		}
