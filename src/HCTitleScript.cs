@@ -21,29 +21,14 @@ public class HCTitleScript : htmlControllerBase
 		"/bin/bash", "/usr/sbin/sshd", "/etc/apt", "/private/var/lib/apt",
 	};
 
-	// A saved user logs in when the section starts; the page then moves on as after registration.
+	// A saved user logs in when the section starts, through the registration's login (same
+	// request, answer and error handling); the page then moves on as after registration.
 	private void Start()
 	{
 		LocalSaveDataService.Data data = GARRIREXRacing.service.localSaveData.data;
 		if (data.userID != null)
 		{
-			openSendPacket(HCUserRegistScript.createLoginRequest(data.userID, data.passPhrase),
-				(JalvoDex.Protocol.Login.Request req) => GARRIREXRacing.service.bsConnection.Login(req, callbackLoginPacket));
-		}
-	}
-
-	private void callbackLoginPacket(JalvoDex.Protocol.Login.Response response, AsyncRequestError err)
-	{
-		if (err == AsyncRequestError.OK)
-		{
-			closeSendPacket();
-			webController.Login = true;
-			webController.NextPage(null);
-			GARRIREXRacing.service.advertiseService.SendLogin();
-		}
-		else
-		{
-			handleRequestError(err);
+			GetComponent<HCUserRegistScript>().requestSavedUserLogin(data.userID, data.passPhrase);
 		}
 	}
 

@@ -234,13 +234,14 @@ public class HCUserRegistScript : htmlControllerBase
 	}
 
 
-	private void requestLogin (string userid, string passPhrase)
+	// HCTitleScript's login of the saved user: no registration wait page to wait for.
+	public void requestSavedUserLogin (string userid, string passPhrase)
 	{
-		base.openSendPacket (createLoginRequest (userid, passPhrase), sendLoginPacket);
+		acceptNext = true;
+		requestLogin (userid, passPhrase);
 	}
 
-	// Also builds HCTitleScript's login of the saved user.
-	public static JalvoDex.Protocol.Login.Request createLoginRequest (string userid, string passPhrase)
+	private void requestLogin (string userid, string passPhrase)
 	{
 		JalvoDex.Protocol.Login.Request req = new JalvoDex.Protocol.Login.Request ();
 		req.user_id = userid;
@@ -253,7 +254,7 @@ public class HCUserRegistScript : htmlControllerBase
 		req.country = NativeLib.getCountryCode();
 		req.bank_id = NativeLib.getBankID();
 
-		return req;
+		base.openSendPacket (req, sendLoginPacket);
 	}
 
 	private void sendLoginPacket (JalvoDex.Protocol.Login.Request request)
