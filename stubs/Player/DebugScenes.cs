@@ -4,6 +4,7 @@
 // ("gui> ..." lines; "click LABEL", "toggle LABEL", "slide N VALUE", "pick ENTRY", "type TEXT"),
 // with "scene NAME" to open a scene by name.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -75,10 +76,15 @@ public static partial class PlayerScenes
 		string gui = string.Join("  ", EngineHost.GuiControls);
 		if (gui != shownGui && gui.Length > 0) Console.WriteLine("gui> " + gui);
 		shownGui = gui;
-		for (; adjustShown < Adjust.Tracked.Count; adjustShown++) Console.WriteLine("adjust> " + Adjust.Tracked[adjustShown]);
-		for (; facebookShown < FacebookAndroid.LoggedEvents.Count; facebookShown++) Console.WriteLine("facebook> " + FacebookAndroid.LoggedEvents[facebookShown]);
-		for (; twitterShown < TwitterAndroid.Shown.Count; twitterShown++) Console.WriteLine("twitter> " + TwitterAndroid.Shown[twitterShown]);
-		var playGames = GooglePlayGames.PlayGamesPlatform.Shown;
-		for (; playGamesShown < playGames.Count; playGamesShown++) Console.WriteLine("playgames> " + playGames[playGamesShown]);
+		ShowNew("adjust> ", Adjust.Tracked, ref adjustShown);
+		ShowNew("facebook> ", FacebookAndroid.LoggedEvents, ref facebookShown);
+		ShowNew("twitter> ", TwitterAndroid.Shown, ref twitterShown);
+		ShowNew("playgames> ", GooglePlayGames.PlayGamesPlatform.Shown, ref playGamesShown);
+	}
+
+	// The lines added since the last frame.
+	static void ShowNew(string prefix, List<string> lines, ref int shown)
+	{
+		for (; shown < lines.Count; shown++) Console.WriteLine(prefix + lines[shown]);
 	}
 }
