@@ -273,10 +273,10 @@ public class AchievementServiceImpl : MonoBehaviour, IAchievementService{
 	/// The first request starts at once; later ones wait in the list until Update reaches them.
 	/// </summary>
 	private void AddWorker(IWorker worker){
-		if(this.workerList.Count == 0){
+		this.workerList.Add(worker);
+		if(this.workerList.Count == 1){
 			worker.OnEnable();
 			worker.Start();
 		}
-		this.workerList.Add(worker);
 	}
 }
