@@ -97,10 +97,11 @@ public class AlertDialogScript : MonoBehaviour
 		{
 			if(btnResultCallback != null)
 			{
-				btnResultCallback(btnType);
-				// Cleared after the call so a repeated native result is not delivered twice and a
-				// new dialog can open.
+				Action<ErrorDialogService.ButtonResult> cb = btnResultCallback;
+				// Cleared before the call so a repeated native result is not delivered twice and a
+				// new dialog can open, including from the callback itself.
 				btnResultCallback = null;
+				cb(btnType);
 			}
 		}
 	}
