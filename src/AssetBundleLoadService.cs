@@ -33,6 +33,7 @@ public class AssetBundleLoadService : MonoBehaviour, IAsyncRequest<AssetBundleLo
 		public AsyncCallback<ResultContext> complateFunc;
 		public State state;
 		public AsyncRequestError timeOutCheckError;
+		public IEnumerator coroutine;
 	}
 	
 	protected List<WorkContext>	requestList = new List<WorkContext>();
@@ -75,7 +76,11 @@ public class AssetBundleLoadService : MonoBehaviour, IAsyncRequest<AssetBundleLo
 			if (cancelWork.state == WorkContext.State.Process)
 			{
 				// コルーチン終了
-				StopCoroutine("LoadCoroutine");
+				if (cancelWork.coroutine != null)
+				{
+					StopCoroutine(cancelWork.coroutine);
+					cancelWork.coroutine = null;
+				}
 				
 				// 処理作業終了
 				if (cancelWork.www != null)
@@ -173,7 +178,8 @@ public class AssetBundleLoadService : MonoBehaviour, IAsyncRequest<AssetBundleLo
 			case WorkContext.State.Idle:
 				
 				target.state = WorkContext.State.Process;
-				StartCoroutine(LoadCoroutine(target));
+				target.coroutine = LoadCoroutine(target);
+				StartCoroutine(target.coroutine);
 				
 				break;
 			case WorkContext.State.Process:

@@ -845,5 +845,10 @@ namespace UnityEngine
         {
             foreach (var r in routines) if (ReferenceEquals(r.owner, mb)) r.done = true;
         }
+
+        internal static void StopRoutine(MonoBehaviour mb, IEnumerator body)
+        {
+            foreach (var r in routines) if (ReferenceEquals(r.owner, mb) && ReferenceEquals(r.body, body)) r.done = true;
+        }
     }
 }
