@@ -136,7 +136,8 @@ public class AssetBundleProxy
 			return;
 		}
 		Material material = (Material)obj;
-		UnityEngine.Object texobj = UnityEngine.Object.Instantiate(bundle.Load(name));
+		UnityEngine.Object loaded = bundle.Load(name);
+		UnityEngine.Object texobj = (loaded == null) ? null : UnityEngine.Object.Instantiate(loaded);
 		// When the object is null, the texture is cleared, which replaces the fallback.
 		if ( texobj == null ) {
 			material.mainTexture = null;
@@ -200,7 +201,8 @@ public class AssetBundleProxy
 				}else{
 					// names pair with materials by index. Extra materials get no texture.
 					if( i < names.Length ) {
-						UnityEngine.Object texobj = UnityEngine.Object.Instantiate(bundle.Load(names[i]));
+						UnityEngine.Object loaded = bundle.Load(names[i]);
+						UnityEngine.Object texobj = (loaded == null) ? null : UnityEngine.Object.Instantiate(loaded);
 						if ( texobj == null ) {
 							materials[i].mainTexture = null;
 						}else{
