@@ -1796,7 +1796,7 @@ public class BsConnectionService : MonoBehaviour, IBsConnectionService {
 
 				// World 0, stage 2, missions 1 to 6 always force touch steering, whatever the
 				// server sends.
-				if(req.world_id==0 && req.stage_id==2 && req.mission_id<=6 ) {
+				if(response.nextRaceParameter != null && req.world_id==0 && req.stage_id==2 && req.mission_id<=6 ) {
 					response.nextRaceParameter.handleTouch = true;
 
 				}
