@@ -144,13 +144,12 @@ public class CheckString
 
 	private static bool isDigit(char c){
 		// Char.IsDigit accepts any Unicode decimal digit, not only ASCII 0-9, so full-width digits
-		// pass both here and in IsKantanIDString.
+		// pass here.
 		return Char.IsDigit (c);
 	}
 
 	private static bool isLowercaseLetter(char c){
-		// LowercaseLetter covers more than a-z, for example accented letters, and those pass the
-		// ID check as well.
+		// LowercaseLetter covers more than a-z, for example accented letters.
 		UnicodeCategory uc = Char.GetUnicodeCategory(c);
 		return (uc == UnicodeCategory.LowercaseLetter);
 	}
@@ -191,7 +190,7 @@ public class CheckString
 		//a～z,0～9,ただし以下を除く
 		//小文字のI,L,O
 		//数字の0,1
-		if ((isDigit (c) || isLowercaseLetter (c))) {
+		if (((c >= '0' && c <= '9') || (c >= 'a' && c <= 'z'))) {
 			//配列内になければTrue 
 			int index = Array.IndexOf<char> (arrayKantanIDException, c);
 			// Example: "abc23" gives true, while "abc10" gives false because of the '1' and the
