@@ -15,8 +15,8 @@ public class FpsDispCtrl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Dividing by timeScale counts unscaled time, so slow motion does not change the reading.
-		this.m_accumulated += Time.deltaTime / Time.timeScale;
+		// Counting unscaled time means slow motion or pause does not change the reading.
+		this.m_accumulated += Time.unscaledDeltaTime;
 		this.m_numFrames++;
 		if (this.m_accumulated >= this.m_updateInterval)
 		{

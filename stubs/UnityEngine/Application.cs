@@ -49,6 +49,7 @@ namespace UnityEngine
         internal static double elapsed;
 
         public static float deltaTime => FrameSeconds * timeScale;
+        public static float unscaledDeltaTime => FrameSeconds;
         public static float time => (float)elapsed;
         public static int frameCount => frames;
         public static float timeScale { get; set; } = 1f;
