@@ -463,7 +463,7 @@ public class GarageManager : MonoBehaviour {
 		// 鏡面からのライトを作る
 		GameObject foundLight = null;
 		// Only the first Light found in the garage hierarchy is mirrored.
-		Transform[] transforms = this.garage.GetComponentsInChildren<Transform>();
+		Transform[] transforms = (this.garage != null) ? this.garage.GetComponentsInChildren<Transform>() : new Transform[0];
 		foreach(Transform transform in transforms) {
 			GameObject targetGameObject;
 			if( (targetGameObject = transform.gameObject) != null) {
