@@ -30,6 +30,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 	// APIから受け取ったデータ
 	private UserPartsGetSlotParts.Response slotPartsResponse = null;
 	private CarSlotType carSlotType = CarSlotType.Engine;
+	private Coroutine waitGetSlotPartsListCoroutine = null;
 
 	private void OnTuneUp (IDictionary<string,object> args)
 	{
@@ -84,7 +85,11 @@ public class HCTuneUpScript : htmlSortControllerBase
 			requestGetSlotPartsList(slot);
 		}
 		// パーツデータを取得し終わったら、画面を遷移する
-		StartCoroutine(waitGetSlotPartsList
+		if (waitGetSlotPartsListCoroutine != null)
+		{
+			StopCoroutine(waitGetSlotPartsListCoroutine);
+		}
+		waitGetSlotPartsListCoroutine = StartCoroutine(waitGetSlotPartsList
 		(
 			action: () =>
 			{

@@ -37,6 +37,24 @@ public class PartsMenuTests : PlayerSession
 	}
 
 	[Fact]
+	public void PartsListOpenedAgainAfterAFailedRequestShowsOnce()
+	{
+		StartRegistered();
+		Next("OnTuneUp", "{\"scene\":\"Garage\"}");
+		server.Paused = true;
+		Page("OnTuneUpPartsList", "{\"slot_type\":\"Engine\"}");
+		AnswerDialog();
+		Assert.True(RunUntil(() => WebViewObject.History.Last() == "web> js PageTransition.Error();"));
+		server.Paused = false;
+		int before = WebViewObject.History.Count;
+
+		Next("OnTuneUpPartsList", "{\"slot_type\":\"Engine\"}");
+		EngineHost.Run(30);
+
+		Assert.Single(WebViewObject.History.Skip(before), l => l.StartsWith(NextCall));
+	}
+
+	[Fact]
 	public void PowerUpWithTwoMaterialsRaisesTheBasePart()
 	{
 		StartRegistered();

@@ -94,6 +94,7 @@ namespace UnityEngine
         // Unity only stops coroutines started by name with this overload; none are, so it does nothing.
         public void StopCoroutine(string methodName) { }
         public void StopCoroutine(IEnumerator routine) => EngineCore.StopRoutine(this, routine);
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.routine.done = true; }
     }
 
     public class ScriptableObject : Object
