@@ -19,7 +19,7 @@ public class HSBA {
 	public float this[int i] { get {return this.hsbaArray[i];}}
 	
 	public void AddHue(float add) {
-		// Hue is not wrapped here. HSBA2RGBA reduces values above 1, but not negative ones.
+		// Hue is not wrapped here. HSBA2RGBA reduces values above 1 and below 0.
 		this.hsbaArray[0] += add;
 	}
 	public void ModifySaturation(float mul, float add) {
@@ -110,10 +110,9 @@ public class HSBA {
 		}
 		else
 		{
-	        if(hue > 1)
+	        if(hue > 1 || hue < 0)
 	        {
-				// A hue of exactly 1 is kept and gives h = 6, which matches no case and returns
-				// black.
+				// A hue of exactly 1 is kept and gives h = 6, which is handled as sector 0.
 				hue -= Mathf.Floor(hue);
 			}
 	
@@ -128,6 +127,7 @@ public class HSBA {
 			// cyan when sat and bri are 1.
 			switch((uint)h)
 			{
+				case 6:
 				case 0: red = bri; green = t; blue = p; break;
 				case 1: red = q; green = bri; blue = p; break;
 				case 2: red = p; green = bri; blue = t; break;
