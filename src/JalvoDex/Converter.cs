@@ -21,6 +21,10 @@ namespace JalvoDex
             {
                 return null;
             }
+            if (null == car.possession)
+            {
+                return null;
+            }
 
             CarParameter retVal = new CarParameter();
 
