@@ -221,12 +221,12 @@ public class OutGamePlayerPrefs
 	}
 	
 	/// <summary>
-	/// Read and written as an int, so bits above bit 30 are stored as a negative int; reading a
-	/// negative value back makes Convert.ToUInt32 throw OverflowException.
+	/// Read and written as an int, so bits above bit 30 are stored as a negative int; a negative
+	/// value reads back as the same uint bit pattern.
 	/// </summary>
 	public static uint							knowledgeFlags {
 		get { return getPlayerPrefsValue(keyKnowledgeFlags, 0u); }
-		set { setPlayerPrefsValue(keyKnowledgeFlags, value); }
+		set { setPlayerPrefsValue(keyKnowledgeFlags, unchecked((int)value)); }
 	}
 	
 	public static bool							rankingAccess {
@@ -357,7 +357,7 @@ public class OutGamePlayerPrefs
 		
 		if( service.HasKey(key) ) {
 			int	val = service.GetInt(key);
-			return	Convert.ToUInt32(val);
+			return	unchecked((uint)val);
 		}
 		return	defaultValue;
 	}
