@@ -662,6 +662,10 @@ public class SoundManager : MonoBehaviour
 		}
 
 		srcx.fadeOut(fadeTime, true);
+		if (!srcx.fading && srcx.sid == playingBGM)
+		{
+			playingBGM = SoundID.NONE;
+		}
 	}
 
 
