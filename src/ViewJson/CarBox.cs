@@ -367,7 +367,7 @@ namespace ViewJson
 				// A car without slot data orders before one that has it.
 				if (x.parts_slot == null)
 				{
-					com = -1;
+					com = (y.parts_slot == null) ? 0 : -1;
 				}
 				else if (y.parts_slot == null)
 				{
@@ -392,7 +392,7 @@ namespace ViewJson
 			case PlayerDataScript.GarageCarSort.PartsSize:
 				if (x.parts_slot == null)
 				{
-					com = -1;
+					com = (y.parts_slot == null) ? 0 : -1;
 				}
 				else if (y.parts_slot == null)
 				{
