@@ -29,8 +29,8 @@ namespace ViewJson
 		protected Parts[] partsArray;
 		
 		/// <summary>
-		/// partsArray stays null when the response or its parts list is missing, and Select,
-		/// ClearAllSelected and selectedParts then iterate over null.
+		/// partsArray stays null when the response or its parts list is missing, and Select
+		/// and ClearAllSelected then iterate over null.
 		/// </summary>
 		public SaleParts(JalvoDex.Protocol.SalesGetPartsInfo.Response res)
 		{
@@ -265,6 +265,7 @@ namespace ViewJson
 			get
 			{
 				var selected = new List<Parts>();
+				if (this.partsArray == null){return selected.ToArray();}
 				foreach(var parts in this.partsArray)
 				{
 					if (parts.isSelected)
