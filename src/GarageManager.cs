@@ -194,7 +194,7 @@ public class GarageManager : MonoBehaviour {
 				this.mirrorFloor();
 				CarFactoryService.setRenderQueues(this.normalCar, this.mirrorCar);
 				if (this.garage != null) {
-					RenderQueues.setRenderQueue(UtilValsarel.FindPartByName(this.garage, "yuka", false, false, false),2996);
+					RenderQueues.setRenderQueue(UtilValsarel.FindPartByName(this.garage, "yuka", false, false, false),RenderQueues.RQ_FLOOR);
 				}
 				this.carHeadLight = this.normalCar.GetComponent<CarHeadLight>();
 			}
@@ -482,7 +482,7 @@ public class GarageManager : MonoBehaviour {
 			mirrorSpotlight_root.transform.localPosition = foundLight.transform.localPosition;
 			GameObject mirrorSpotlight = (Instantiate(foundLight) as GameObject);
 			mirrorSpotlight.name = "mirrorSpotlight";
-			mirrorSpotlight.light.cullingMask = 1 << 15;
+			mirrorSpotlight.light.cullingMask = 1 << MirrorCarLayer;
 			mirrorSpotlight.transform.parent = mirrorSpotlight_root.transform;
 			Transform rootTransform = mirrorSpotlight_root.transform;
 			// localPosition returns a copy, so the edited vector has to be assigned back.
