@@ -326,20 +326,19 @@ public class BsConnectionService : MonoBehaviour, IBsConnectionService {
 		ctx.accept = "application/json; charset=utf-8";
 		ctx.contentType = "application/json; charset=utf-8";
 		ctx.method = HttpWebRequestService.RequestMethod.POST;
-		// Despite the variable name, this is a custom platform header, not User-Agent. Non-mobile
-		// players send "Unity " followed by the platform name.
-		string UserAgent = "X-iNu-Application-Platform";
+		// Non-mobile players send "Unity " followed by the platform name.
+		string platformHeader = "X-iNu-Application-Platform";
 
 		switch(Application.platform)
 		{
 		case RuntimePlatform.IPhonePlayer:
-			ctx.customHeaders.Add( UserAgent, "ios");
+			ctx.customHeaders.Add( platformHeader, "ios");
 			break;
 		case RuntimePlatform.Android:
-			ctx.customHeaders.Add( UserAgent, "android");
+			ctx.customHeaders.Add( platformHeader, "android");
 			break;
 		default:
-			ctx.customHeaders.Add(UserAgent, "Unity " + Enum.GetName(typeof(RuntimePlatform),Application.platform));
+			ctx.customHeaders.Add(platformHeader, "Unity " + Enum.GetName(typeof(RuntimePlatform),Application.platform));
 			break;
 		}
 

@@ -45,7 +45,7 @@ public partial class CarParameter
     public int maxWingNum;
     public DressupInfo[] dressupInfos;
 
-    public List<CarParameter.CarModel> ClaimchangeableModels()
+    public List<CarParameter.CarModel> GetChangeableModels()
     {
         List<CarParameter.CarModel> changeableModels = new List<CarModel>();
 

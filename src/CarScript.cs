@@ -393,8 +393,8 @@ public class CarScript : MonoBehaviour
         if(driftPivot != null) {
             // This second pass runs after driftPivot exists, so the chassis, neon and shadow can
             // be reparented under it and rotate with the drift.
-            Transform[] CindyBoardTF = this.GetComponentsInChildren<Transform>();
-            foreach(Transform tmp in CindyBoardTF ) {
+            Transform[] childTransforms = this.GetComponentsInChildren<Transform>();
+            foreach(Transform tmp in childTransforms ) {
                 var obj = tmp.gameObject;
                 switch(obj.name){
                 case "OffsetChassis": //OffsetChassis: シャーシのこと

@@ -122,7 +122,7 @@ public class HCCarGradeUpScript : htmlSortControllerBase
 	
 	/*------------------         Privates        ------------------*/
 	
-	#region send vappu
+	#region send packet
 	
 	private void requestGetGradeUpCarInfo()
 	{

@@ -232,14 +232,14 @@ public class NotificationService : MonoBehaviour, INotificationService
 
 			if (playerData != null)
 			{
-				int maxGasoline = ViewJson.Converter.GetMaxGasoline(playerData);
-				if (maxGasoline > 0)
+				int secondsToFull = ViewJson.Converter.GetMaxGasoline(playerData);
+				if (secondsToFull > 0)
 				{
 					// The offset delays the reminder past the full-tank time, for example 3000
 					// seconds to full plus 600 gives a reminder in 3600 seconds.
-					maxGasoline += offsetSeconds;
+					secondsToFull += offsetSeconds;
 					d = DateTime.Now;
-					d = d.AddSeconds(maxGasoline);
+					d = d.AddSeconds(secondsToFull);
 				}
 			}
 			else

@@ -15,9 +15,9 @@ public class UIHandleReleaseMessageScript : MonoBehaviour {
 
     void startDisplay(bool value)
     {
-        UITweener OneUIHandle = gameObject.GetComponent<UITweener>();
-        OneUIHandle.ResetToBeginning();
-        OneUIHandle.Play(true);
+        UITweener tweener = gameObject.GetComponent<UITweener>();
+        tweener.ResetToBeginning();
+        tweener.Play(true);
 
         gameObject.SetActive(value);
 
