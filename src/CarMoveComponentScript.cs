@@ -253,11 +253,11 @@ public void CommonUpdate()
 
 private float smooth(float toMoveX)
 {
-	if (toMoveX <= -2f) 
+	if (toMoveX <= -SmoothLimit) 
 	{
 		 toMoveX = 0;
 	} 
-	else if (toMoveX <= 2f) 
+	else if (toMoveX <= SmoothLimit) 
 	{
 		float rate = (toMoveX + 2)/4f;
 		toMoveX = rate * rate * 2f;

@@ -18,7 +18,7 @@ public class ErrorDialogService : MonoBehaviour {
 	private const string btnOKTextNo      = "000000013";
 	private const string btnCancelTextNo  = "000000014";
 	private const string btnRetryTextNo   = "000000015";
-	private const int errorNoNeedUpdate = 19001;
+	private const int errorNoNeedUpdate = (int)AsyncRequestError.GARRIREXRacingErrorVersionTooOld;
 
 	private Dictionary<string, string> textDictionary;
 	private int numLoadError;

@@ -473,7 +473,7 @@ public class HCTuneUpScript : htmlSortControllerBase
 			closeSendPacket();
 			
 			// 戻るときは、前の画面にそのまま戻る
-			if (response.status == 0)
+			if (response.status == UserPartsUsePartsActivateTicket.Response.Status.Success)
 			{
 				htmlControllerBase.webController.NextPage(null);
 			}

@@ -145,7 +145,7 @@ public class SoundManager : MonoBehaviour
 
 
 	bool ready;
-	public static readonly int N_BGM = (int)(SoundID.BGM_END_ - SoundID.BGM_RACE_BOSS);
+	public static readonly int N_BGM = SoundID.BGM_END_ - SoundID.BGM_RACE_BOSS;
 
 	int nSound;
 

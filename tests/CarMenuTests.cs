@@ -178,7 +178,7 @@ public class CarMenuTests : PlayerSession
 
 		Page("OnCarGradeUpSelectBaseCar");
 
-		Assert.Equal(ErrorText(20000 + (int)WebViewErrorCode.CarGradeUpBaseHaveIdNotFound), AnswerDialog());
+		Assert.Equal(ErrorText(WebController.offsetWebViewError + (int)WebViewErrorCode.CarGradeUpBaseHaveIdNotFound), AnswerDialog());
 		Assert.True(RunUntil(() => WebViewObject.History.Last() == TitlePage));
 	}
 }

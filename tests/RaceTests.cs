@@ -77,7 +77,7 @@ public class RaceTests : PlayerSession
 		Page("OnWeekMissionReady", "{\"scene\":\"Battle\",\"week_index\":0,\"day_of_week\":1,\"difficulty\":1}");
 
 		Assert.True(RunUntil(() => device.Dialogs.Count > 0));
-		Assert.Contains((20000 + (int)WebViewErrorCode.WeekMissionReadyMissionIdNotFound).ToString("00000"), device.Dialogs[0].Title);
+		Assert.Contains((WebController.offsetWebViewError + (int)WebViewErrorCode.WeekMissionReadyMissionIdNotFound).ToString("00000"), device.Dialogs[0].Title);
 		Assert.Null(GARRIREXRacing.instance.raceResultParameter);
 	}
 
