@@ -160,12 +160,8 @@ public class AchievementServiceImpl : MonoBehaviour, IAchievementService{
 					return;
 				}
 			}
-			// Values under 100 are treated as percentages and scaled to 0..1, so 50 is sent as
-			// 0.5; 100 and above are sent unchanged.
+			// Progress is a percentage (0..100), the scale Social.ReportProgress takes.
 			double progress = request.achievements[processIndex].progress;
-			if (progress < 100) {
-				progress = progress / 100.0;
-			}
 			Social.ReportProgress(request.achievements[processIndex].achievementId, progress, ReportCallback);
 		}
 		

@@ -88,6 +88,9 @@ public class DebugScreenTests : PlayerSession
 		Touch("click リスト");
 		Touch("click Placeholder(android.placeholder)");
 		Assert.True(RunUntil(() => GooglePlayGames.PlayGamesPlatform.Shown.LastOrDefault() == "achievement android.placeholder progress 100"));
+		Touch("type 50");
+		Touch("click Placeholder(android.placeholder)");
+		Assert.True(RunUntil(() => GooglePlayGames.PlayGamesPlatform.Shown.LastOrDefault() == "achievement android.placeholder progress 50"));
 		Touch("click Return");
 		Touch("click サインアウト");
 
