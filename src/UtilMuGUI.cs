@@ -13,9 +13,9 @@ public sealed class UtilMuGUI {
 	public static int ButtonLR( int val, string text, int min = - 999999, int max = 999999, int hei = 18 ) {
 		GUILayout.BeginHorizontal();
 		GUILayout.Label( text, GUILayout.Width( 70 ), GUILayout.MinHeight( hei ) );
-		// Parse throws on non-numeric input, so a cleared or non-numeric field raises an
-		// exception.
-		val = System.Int32.Parse( GUILayout.TextField( val.ToString(), GUILayout.Width( 70 ), GUILayout.MinHeight( hei ) ) );
+		// Text that is no number (a cleared field, a lone minus sign, a letter) leaves the value as it was.
+		int typed;
+		if( System.Int32.TryParse( GUILayout.TextField( val.ToString(), GUILayout.Width( 70 ), GUILayout.MinHeight( hei ) ), out typed ) ) val = typed;
 		if( GUILayout.Button( "<", GUILayout.Width( 50 ), GUILayout.MinHeight( hei ) ) ) val -= 1;
 		if( GUILayout.Button( ">", GUILayout.Width( 50 ), GUILayout.MinHeight( hei ) ) ) val += 1;
 
@@ -180,7 +180,8 @@ public sealed class UtilMuGUI {
 
 	public static int IntField( string str, int val ) {
 		GUILayout.Label( str, GUILayout.Width( 50 ) );
-		int n = int.Parse( GUILayout.TextField( val.ToString(), GUILayout.Width( 70 ) ) );
+		int n;
+		if( !int.TryParse( GUILayout.TextField( val.ToString(), GUILayout.Width( 70 ) ), out n ) ) n = val;
 		return n;
 	}
 	
